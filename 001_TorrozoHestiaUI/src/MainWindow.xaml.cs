@@ -1,0 +1,15 @@
+using System.Windows;
+
+namespace Hestia.UI
+{
+    /// <summary>
+    /// The top bar across the top, and one tab for each view of the PM, the TM and the system.
+    /// </summary>
+    public partial class MainWindow : Window
+    {
+        public MainWindow()
+        {
+            InitializeComponent();
+        }
+    }
+}
