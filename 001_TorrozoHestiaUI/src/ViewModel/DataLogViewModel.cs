@@ -5,7 +5,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Torrozo.Core.UI.ControlDataContext;
 using Torrozo.Core.Util;
-using Torrozo.Core.RT.OperationCenter;
 using Torrozo.Jet.UI;
 using System.Windows;
 using Torrozo.Hestia.Common;

@@ -1,7 +1,6 @@
 using Torrozo.Core.Common.DeviceData;
 using Torrozo.Core.RT.Log;
 using Torrozo.Core.RT.SCCore;
-using Torrozo.Core.UI.ControlDevice;
 using Torrozo.Core.UI.MVVM;
 using Torrozo.Core.Util;
 using Torrozo.Core.Utilities;

@@ -1,6 +1,4 @@
 using Torrozo.Core.Common.DeviceData;
-using Torrozo.Core.RT.PSM;
-using Torrozo.Core.UI.ControlDevice;
 using Torrozo.Core.UI.MVVM;
 using Torrozo.Core.Util;
 using Torrozo.Core.Utilities;

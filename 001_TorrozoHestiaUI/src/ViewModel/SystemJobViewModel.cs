@@ -9,19 +9,15 @@ using Torrozo.Core.Common;
 using Torrozo.Core.Common.DeviceData;
 using Torrozo.Core.UI.Dialog;
 using Torrozo.Core.UI.MVVM;
-using Torrozo.Core.UI.View.Message;
 using Torrozo.Core.Util;
 using Torrozo.Core.Utilities;
 using Torrozo.Hestia.Common;
 using Torrozo.Hestia.UI.ViewModel;
 using Torrozo.Hestia.UI.Wcf;
 using Torrozo.Jet.UI;
-using Torrozo.Hestia.UI.Debug.RecipeTester;
 using Torrozo.Hestia.UI.Views.Control;
 using System.Xml.Serialization;
 using Torrozo.Core.Equipment.MagazineDefine;
-using RecipeEditorControl.RecipeEditor;
-using UI.Control.SetAndTracking;
 
 
 namespace Torrozo.Hestia.UI.ViewModel

@@ -13,7 +13,6 @@ using Torrozo.Core.Utilities;
 using System.Windows.Input;
 using Torrozo.Hestia.Common;
 using Torrozo.Core.UI;
-using Torrozo.Core.UI.AlarmFramework;
 using Torrozo.Core.UI.Dialog;
 using Torrozo.Core.Equipment;
 using Torrozo.Core.Equipment.MagazineDefine;

@@ -1,8 +1,6 @@
 using Torrozo.Core.UI.MVVM;
 using Torrozo.Core.Util;
 using Torrozo.Hestia.Common;
-using Torrozo.Hestia.UI.DataModel;
-using Torrozo.Hestia.UI.Util;
 using Torrozo.Hestia.UI.Views.Control;
 using Torrozo.Jet.UI;
 using System.Collections.Generic;

@@ -5,20 +5,15 @@ using System.Windows;
 using System.Windows.Input;
 using Torrozo.Core.Common.DeviceData;
 using Torrozo.Core.Equipment.MagazineDefine;
-using Torrozo.Core.RT.Device;
 using Torrozo.Core.RT.Log;
 using Torrozo.Core.RT.SCCore;
 using Torrozo.Core.Util;
 using Torrozo.Core.Utilities;
 using Torrozo.Core.UI.MVVM;
-using Torrozo.Core.UI.View;
 using Torrozo.Hestia.Common;
 using Torrozo.Jet.UI;
-using Torrozo.Hestia.UI.Util;
 using Torrozo.Hestia.UI.Wcf;
-using Torrozo.Hestia.UI.Views.Module;
 using Torrozo.Hestia.UI.Views.Control;
-using Torrozo.Hestia.UI.DataModel;
 
 namespace Torrozo.Hestia.UI.ViewModel
 {

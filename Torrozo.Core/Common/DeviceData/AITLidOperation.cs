@@ -1,0 +1,11 @@
+namespace Torrozo.Core.Common.DeviceData
+{
+    /// <summary>
+    /// Operations of the chamber lid.
+    /// </summary>
+    public enum AITLidOperation
+    {
+        OpenLid,
+        CloseLid,
+    }
+}

@@ -1,0 +1,11 @@
+namespace Torrozo.Core.Common.DeviceData
+{
+    /// <summary>
+    /// Operations of a trigger output.
+    /// </summary>
+    public enum AITTRIGOperation
+    {
+        TrigOn,
+        TrigOff,
+    }
+}
