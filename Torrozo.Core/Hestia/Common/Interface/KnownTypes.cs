@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.Serialization;
 using System.ServiceModel.Description;
 using System.Xml;
@@ -20,8 +21,19 @@ namespace Torrozo.Hestia.Common.Interface
         {
             if (_types == null)
             {
-                var types = typeof(KnownTypes).Assembly.GetTypes()
-                    .Where(t => t.IsPublic && !t.IsGenericTypeDefinition && t.IsDefined(typeof(DataContractAttribute), false))
+                Type[] loaded;
+                try
+                {
+                    loaded = typeof(KnownTypes).Assembly.GetTypes();
+                }
+                catch (ReflectionTypeLoadException ex)
+                {
+                    // The WPF types of this library can't load where WPF is missing; the data
+                    // contracts can.
+                    loaded = ex.Types;
+                }
+                var types = loaded
+                    .Where(t => t != null && t.IsPublic && !t.IsGenericTypeDefinition && t.IsDefined(typeof(DataContractAttribute), false))
                     .ToList();
                 var all = new List<Type> { typeof(string[]), typeof(bool[]), typeof(int[]), typeof(double[]), typeof(object[]) };
                 foreach (var type in types)
