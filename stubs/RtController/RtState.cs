@@ -11,7 +11,8 @@ namespace RtController
 {
     /// <summary>
     /// What the stand-in knows: data values ("module.Name"), config values ("Group_Item") and the
-    /// operations it received. Data and config are seeded from Data/State.xml.
+    /// operations it received. Data and config are seeded from Data/State.xml, the magazine config
+    /// from Data/MagazineConfig.xml.
     /// </summary>
     public class RtState
     {
@@ -44,6 +45,11 @@ namespace RtController
             LeakChecks = new List<LeakCheckResultItem>();
             if (File.Exists(seedFile))
                 Seed(XDocument.Load(seedFile));
+            // The magazine config (magazine types and their recipes) is a file of its own beside the
+            // seed file.
+            string magazineFile = Path.Combine(Path.GetDirectoryName(seedFile), "MagazineConfig.xml");
+            if (File.Exists(magazineFile))
+                MagazineXml = File.ReadAllText(magazineFile);
         }
 
         /// <summary>
@@ -55,7 +61,14 @@ namespace RtController
             foreach (var element in doc.Root.Elements())
             {
                 var target = element.Name.LocalName == "Config" ? Config : Data;
-                target[(string)element.Attribute("Key")] = MakeValue((string)element.Attribute("Type"), (string)element.Attribute("Value"));
+                string key = (string)element.Attribute("Key");
+                object value = MakeValue((string)element.Attribute("Type"), (string)element.Attribute("Value"));
+                // A device made new is named after the last part of its key, the name its
+                // operations carry.
+                var deviceName = value.GetType().GetProperty("DeviceName");
+                if (deviceName != null && deviceName.GetValue(value, null) == null)
+                    deviceName.SetValue(value, key.Substring(key.LastIndexOf('.') + 1), null);
+                target[key] = value;
             }
         }
 

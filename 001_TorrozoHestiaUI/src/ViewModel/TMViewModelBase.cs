@@ -214,7 +214,7 @@ namespace Torrozo.Hestia.UI.ViewModel
         {
             // Initialising all rail modules needs explicit confirmation; Cancel returns without
             // sending anything.
-            if (MessageBox.Show(Properties.Resources.TMViewModelBase_InvokeInitAll, Properties.Resources.TMViewModelBase_InvokeInitAll_Confirm,
+            if (MessageBox.Show(Properties.Resources.TMViewModelBase_InvokeInitAll_Confirm, Properties.Resources.TMViewModelBase_InvokeInitAll,
                             MessageBoxButton.OKCancel, MessageBoxImage.Warning) == MessageBoxResult.Cancel)
                 return;
 

@@ -6,7 +6,6 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using Torrozo.Core.Util;
-using Xceed.Wpf.Toolkit.PropertyGrid.Editors;
 using Torrozo.Core.Common;
 using Torrozo.Core.Common.DeviceData;
 

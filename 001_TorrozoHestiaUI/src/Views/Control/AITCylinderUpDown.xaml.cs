@@ -6,7 +6,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using Torrozo.Core.Common.DeviceData;
 using Torrozo.Core.Util;
-using Xceed.Wpf.Toolkit.PropertyGrid.Editors;
 
 namespace Torrozo.Hestia.UI.Views.Control
 {
