@@ -1,4 +1,5 @@
 using System.Windows;
+using Torrozo.Core.UI.View.Frame;
 
 namespace Hestia.UI
 {
@@ -10,6 +11,7 @@ namespace Hestia.UI
         public MainWindow()
         {
             InitializeComponent();
+            ((ITopView)TopView).SetTitle(Title);
         }
     }
 }

@@ -3,7 +3,9 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Xml.Linq;
+using Torrozo.Core.RT.Event;
 using Torrozo.Core.UI.ControlDataContext;
 using Torrozo.Hestia.Common;
 
@@ -48,7 +50,8 @@ namespace RtController
 
         /// <summary>
         /// Each element is &lt;Data|Config Key="" Type="" Value=""/&gt;; Type is a plain type name
-        /// (bool, int, double, string) or a data contract class of Torrozo.Core, made new.
+        /// (bool, int, double, string), List&lt;EventItem&gt; (error events, their descriptions split
+        /// at ';') or a data contract class of Torrozo.Core, made new.
         /// </summary>
         private void Seed(XDocument doc)
         {
@@ -68,6 +71,7 @@ namespace RtController
                 case "double": return double.Parse(value, CultureInfo.InvariantCulture);
                 case "string": return value ?? "";
                 case "bool[]": return Array.ConvertAll(value.Split(','), bool.Parse);
+                case "List<EventItem>": return value.Split(';').Select(d => new EventItem { Level = EventLevel.Error, Source = "RT", Description = d }).ToList();
             }
             var type = typeof(ModuleName).Assembly.GetType(typeName, true);
             return Activator.CreateInstance(type);

@@ -35,6 +35,7 @@ namespace Torrozo.Hestia.Common
         [EnumMember] PedestalPmToLoaderbotArmStickRecoved,
         [EnumMember] RecipeAbort,
         [EnumMember] RecipeResume,
+        [EnumMember] Reset,
         [EnumMember] ResetHardwareStatisticsData,
         [EnumMember] RfLeakCheck,
         [EnumMember] RfOperation,

@@ -7,14 +7,37 @@ namespace Torrozo.Jet.UI
 {
     /// <summary>
     /// The program's event log: the events of the UI and of the runtime, kept in order of arrival
-    /// and handed to OnEvent as they come.
+    /// and handed to OnEvent as they come. A new OnEvent handler first gets the events kept so far,
+    /// so the entries of the start (the link to the runtime) reach the top bar made after them.
     /// </summary>
     public class UiEventLog
     {
         private readonly List<EventItem> _events = new List<EventItem>();
         private readonly object _locker = new object();
 
-        public event Action<EventItem> OnEvent;
+        private Action<EventItem> _onEvent;
+
+        public event Action<EventItem> OnEvent
+        {
+            add
+            {
+                List<EventItem> kept;
+                lock (_locker)
+                {
+                    kept = new List<EventItem>(_events);
+                    _onEvent += value;
+                }
+                foreach (var item in kept)
+                    value(item);
+            }
+            remove
+            {
+                lock (_locker)
+                {
+                    _onEvent -= value;
+                }
+            }
+        }
 
         public List<EventItem> Events
         {
@@ -42,12 +65,13 @@ namespace Torrozo.Jet.UI
 
         public void Event(EventItem item)
         {
+            Action<EventItem> handler;
             lock (_locker)
             {
                 _events.Add(item);
+                handler = _onEvent;
             }
             LOG.Info(string.Format("{0} {1} {2}", item.Type, item.Level, item.Description));
-            var handler = OnEvent;
             if (handler != null)
                 handler(item);
         }
