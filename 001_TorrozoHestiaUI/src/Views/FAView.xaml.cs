@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Torrozo.Core.Observer;
-using Torrozo.Core.Observer.Event;
 using Torrozo.Hestia.Common;
 using Torrozo.Hestia.UI.Controls;
 using Torrozo.Core.Util;
@@ -19,6 +18,7 @@ namespace Torrozo.Hestia.UI.Views
             this.DataContext = new FAViewModel();
             this.IsVisibleChanged += OnIsVisibleChanged;
             object mesMode = Singleton<WcfClient>.Instance.Query.GetConfig("System_IsMesMode");
+            toggleMesMode.IsChecked = mesMode as bool?;
         }
 
         /// <summary>
