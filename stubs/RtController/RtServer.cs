@@ -21,6 +21,7 @@ namespace RtController
         public RtServer(string dataFolder)
         {
             State = new RtState(Path.Combine(dataFolder, "State.xml"));
+            State.LoadRecipes(dataFolder);
             Service = new RtService(State);
         }
 
@@ -48,6 +49,8 @@ namespace RtController
             {
                 _host.Abort();
             }
+            if (Directory.Exists(State.RecipeFolder))
+                Directory.Delete(State.RecipeFolder, true);
         }
     }
 }

@@ -34,6 +34,17 @@ namespace RtController
 
         public string MagazineXml { get; set; }
 
+        /// <summary>
+        /// The folder of the recipes: one folder per module, each recipe a "name.rcp" file, its
+        /// folders as folders. It is a working copy of Data/Recipes made for this state, so that
+        /// edits leave the shipped files as they are.
+        /// </summary>
+        public string RecipeFolder { get; private set; }
+
+        public string RecipeFormat { get; private set; }
+
+        public string RecipeTemplate { get; private set; }
+
         public RtState(string seedFile)
         {
             Data = new Dictionary<string, object>();
@@ -44,6 +55,27 @@ namespace RtController
             LeakChecks = new List<LeakCheckResultItem>();
             if (File.Exists(seedFile))
                 Seed(XDocument.Load(seedFile));
+        }
+
+        /// <summary>
+        /// Reads the recipe format and template of the data folder and copies its Recipes folder
+        /// to a new folder under the temp folder.
+        /// </summary>
+        public void LoadRecipes(string dataFolder)
+        {
+            RecipeFormat = File.ReadAllText(Path.Combine(dataFolder, "RecipeFormat.xml"));
+            RecipeTemplate = File.ReadAllText(Path.Combine(dataFolder, "RecipeTemplate.xml"));
+            RecipeFolder = Path.Combine(Path.GetTempPath(), "RtController", Guid.NewGuid().ToString("N"));
+            CopyFolder(Path.Combine(dataFolder, "Recipes"), RecipeFolder);
+        }
+
+        private static void CopyFolder(string from, string to)
+        {
+            Directory.CreateDirectory(to);
+            foreach (var file in Directory.GetFiles(from))
+                File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+            foreach (var folder in Directory.GetDirectories(from))
+                CopyFolder(folder, Path.Combine(to, Path.GetFileName(folder)));
         }
 
         /// <summary>
