@@ -37,6 +37,17 @@ namespace RtController
 
         public string MagazineXml { get; set; }
 
+        /// <summary>
+        /// The folder of the recipes: one folder per module, each recipe a "name.rcp" file, its
+        /// folders as folders. It is a working copy of Data/Recipes made for this state, so that
+        /// edits leave the shipped files as they are.
+        /// </summary>
+        public string RecipeFolder { get; private set; }
+
+        public string RecipeFormat { get; private set; }
+
+        public string RecipeTemplate { get; private set; }
+
         public RtState(string seedFile)
         {
             Data = new Dictionary<string, object>();
@@ -52,6 +63,27 @@ namespace RtController
             string magazineFile = Path.Combine(Path.GetDirectoryName(seedFile), "MagazineConfig.xml");
             if (File.Exists(magazineFile))
                 MagazineXml = File.ReadAllText(magazineFile);
+        }
+
+        /// <summary>
+        /// Reads the recipe format and template of the data folder and copies its Recipes folder
+        /// to a new folder under the temp folder.
+        /// </summary>
+        public void LoadRecipes(string dataFolder)
+        {
+            RecipeFormat = File.ReadAllText(Path.Combine(dataFolder, "RecipeFormat.xml"));
+            RecipeTemplate = File.ReadAllText(Path.Combine(dataFolder, "RecipeTemplate.xml"));
+            RecipeFolder = Path.Combine(Path.GetTempPath(), "RtController", Guid.NewGuid().ToString("N"));
+            CopyFolder(Path.Combine(dataFolder, "Recipes"), RecipeFolder);
+        }
+
+        private static void CopyFolder(string from, string to)
+        {
+            Directory.CreateDirectory(to);
+            foreach (var file in Directory.GetFiles(from))
+                File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+            foreach (var folder in Directory.GetDirectories(from))
+                CopyFolder(folder, Path.Combine(to, Path.GetFileName(folder)));
         }
 
         /// <summary>
