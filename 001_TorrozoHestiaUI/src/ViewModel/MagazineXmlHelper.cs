@@ -115,13 +115,25 @@ namespace Torrozo.Hestia.UI.ViewModel
         }
 
         /// <summary>
-        /// Sets the value of one recipe item of the type with that id.
+        /// Sets the value of one recipe item of the type with that id; the item "Slot" is the
+        /// type's slot count and must be a whole number.
         /// </summary>
         public bool UpdateProductInfo(string name, string itemId, string value, out string message)
         {
             var element = Find(name, out message);
             if (element == null)
                 return false;
+            if (itemId == "Slot")
+            {
+                int slot;
+                if (!int.TryParse(value, out slot))
+                {
+                    message = string.Format("Slot {0} is not a whole number.", value);
+                    return false;
+                }
+                element.SetAttributeValue("Slot", slot);
+                return true;
+            }
             var item = element.Elements("Item").FirstOrDefault(e => (string)e.Attribute("Id") == itemId);
             if (item == null)
                 element.Add(new XElement("Item", new XAttribute("Id", itemId), new XAttribute("Value", value)));

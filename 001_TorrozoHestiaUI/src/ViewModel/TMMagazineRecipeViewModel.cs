@@ -103,7 +103,7 @@ namespace Torrozo.Hestia.UI.ViewModel
         {
             if (CurrentNodeSelection == null) return;
             // Only an explicit No cancels; closing the box any other way goes on to delete.
-            if (MessageBox.Show(Properties.Resources.TMMagazineRecipeViewModel_PerformDeleteMagazineRecipeCommand_AreYouSureYouWantToDelete + CurrentNodeSelection.DisplayName, "", MessageBoxButton.YesNo) == MessageBoxResult.No) return;
+            if (MessageBox.Show(string.Format(Properties.Resources.TMMagazineRecipeViewModel_PerformDeleteMagazineRecipeCommand_AreYouSureYouWantToDelete, CurrentNodeSelection.DisplayName), "", MessageBoxButton.YesNo) == MessageBoxResult.No) return;
             string message;
             if (!_xmlFileMagazine.Delete(CurrentNodeSelection.Name, out message))
             {
@@ -124,6 +124,7 @@ namespace Torrozo.Hestia.UI.ViewModel
             if (!_xmlFileMagazine.Copy(CurrentNodeSelection.Name, newId, out message))
             {
                 MessageBox.Show(message);
+                return;
             }
             Singleton<WcfClient>.Instance.InvokeService_DoOperation(RtOperation.MagazineConfigUpload.ToString(), _xmlFileMagazine.GetContent());
             // The copy gets a new GUID key and becomes the selection after the refresh.

@@ -4,8 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Text.RegularExpressions;
 using Torrozo.Hestia.UI.ViewModel;
-using Torrozo.Core.UI.Control;
-using Torrozo.Hestia.Controls.RecipeEditor.DataObject;
 using Torrozo.Core.Util;
 using Torrozo.Jet.UI;
 
