@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Input;
+using Torrozo.Core.Utilities;
 
 namespace Torrozo.Core.UI.MVVM
 {
@@ -56,7 +57,12 @@ namespace Torrozo.Core.UI.MVVM
                 foreach (var property in properties.Where(p => p.CanWrite))
                     property.SetValue(this, pair.Value, null);
             }
-            InvokeAllPropertyChanged();
+            // Every public property but those marked [IgnorePropertyChange] is told changed.
+            foreach (var property in GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+            {
+                if (!property.IsDefined(typeof(IgnorePropertyChangeAttribute), true))
+                    InvokePropertyChanged(property.Name);
+            }
         }
 
         protected virtual void InvokeBeforeUpdateProperty(Dictionary<string, object> data)

@@ -1,9 +1,7 @@
 using System;
 using System.ComponentModel;
-using System.Reflection;
 using System.Threading;
 using Torrozo.Core.RT.Log;
-using Torrozo.Core.Utilities;
 
 namespace Torrozo.Core.UI.MVVM
 {
@@ -67,15 +65,11 @@ namespace Torrozo.Core.UI.MVVM
         }
 
         /// <summary>
-        /// Raises PropertyChanged for each public property not marked [IgnorePropertyChange].
+        /// Raises PropertyChanged for every property at once, so all bindings refresh.
         /// </summary>
         public void InvokeAllPropertyChanged()
         {
-            foreach (var property in GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
-            {
-                if (!property.IsDefined(typeof(IgnorePropertyChangeAttribute), true))
-                    InvokePropertyChanged(property.Name);
-            }
+            InvokePropertyChanged(string.Empty);
         }
     }
 }
