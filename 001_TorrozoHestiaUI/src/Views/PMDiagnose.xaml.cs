@@ -7,8 +7,6 @@ using Torrozo.Core.Common;
 using Torrozo.Core.Util;
 using Torrozo.Core.UI.MVVM;
 using Torrozo.Hestia.UI.Wcf;
-using Torrozo.Core.UI.Control;
-using Torrozo.Hestia.Controls.RecipeEditor.DataObject;
 using Torrozo.Hestia.UI.ViewModel;
 
 namespace Torrozo.Hestia.UI.Views

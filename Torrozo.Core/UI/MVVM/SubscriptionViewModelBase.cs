@@ -50,7 +50,7 @@ namespace Torrozo.Core.UI.MVVM
                 if (_subscriptions.TryGetValue(pair.Key, out property) && property.CanWrite)
                     property.SetValue(this, pair.Value, null);
             }
-            InvokeAllPropertyChanged();
+            InvokePolledPropertyChanged();
         }
 
         protected virtual void InvokeBeforeUpdateProperty(Dictionary<string, object> data)

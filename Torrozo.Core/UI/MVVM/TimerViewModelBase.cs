@@ -67,9 +67,20 @@ namespace Torrozo.Core.UI.MVVM
         }
 
         /// <summary>
-        /// Raises PropertyChanged for each public property not marked [IgnorePropertyChange].
+        /// Raises PropertyChanged for each public property, those marked [IgnorePropertyChange]
+        /// too: the view models call it after they changed such values in code (config copies).
         /// </summary>
         public void InvokeAllPropertyChanged()
+        {
+            foreach (var property in GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+                InvokePropertyChanged(property.Name);
+        }
+
+        /// <summary>
+        /// Raises PropertyChanged for each public property not marked [IgnorePropertyChange]; run
+        /// after each poll, so what the operator is typing is not read back over.
+        /// </summary>
+        protected void InvokePolledPropertyChanged()
         {
             foreach (var property in GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
             {
