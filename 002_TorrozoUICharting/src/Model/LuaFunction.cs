@@ -55,7 +55,7 @@ namespace Torrozo.UI.Charting.Model
             StringBuilder strBuilder = new StringBuilder();
             strBuilder.Append("      function CombinatePrint(...)  ");
             strBuilder.Append("local t = {  }     ");
-            strBuilder.Append("local n = arg.n; ");
+            strBuilder.Append("local arg = table.pack(...); local n = arg.n; ");
 
             //参数使用
             for (int index = 1; index <= paramCount; index++)

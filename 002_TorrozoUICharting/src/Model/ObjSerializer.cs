@@ -138,7 +138,7 @@ namespace Torrozo.UI.Charting.Model
             int beginIndex = int.MaxValue;
             int endIndex = int.MinValue;
 
-            for (int i = 0; i < data.TimeStamp.Count - 1; i++)
+            for (int i = 0; i < data.TimeStamp.Count; i++)
             {
                 if (data.TimeStamp[i] >= beginTime)
                 {

@@ -8,7 +8,6 @@ using Torrozo.UI.Charting.Model;
 using Torrozo.UI.Charting.ViewModel;
 using System;
 using System.Windows.Input;
-using Torrozo.UI.Commom.ViewModel;
 using Npgsql;
 using System.Xml;
 using System.Windows.Media;

@@ -34,7 +34,7 @@ namespace Torrozo.UI.Charting.View
             _viewModel = CommonViewModel.Instance;
 
             _lines = _viewModel.GetAllDataLineSeries();
-            if (_lines == null)
+            if (_lines == null || _lines.Count == 0)
             {
                 MessageBox.Show(String.Format(Resource.DataSeriesExportingAll_DataSeriesExportingAll_No_data));
             }

@@ -9,11 +9,9 @@ using Abt.Controls.SciChart;
 using Abt.Controls.SciChart.Visuals.Axes;
 using System.Windows;
 using Abt.Controls.SciChart.Model.DataSeries;
-using Abt.Controls.SciChart.Utility.Mouse;
 using System.ComponentModel;
 using System.Windows.Threading;
 using System.Windows.Media.Animation;
-using Abt.Controls.SciChart.Common;
 using Torrozo.UI.Charting.ViewModel;
 
 

@@ -1,13 +1,9 @@
 using System.Windows;
 using System.Windows.Controls;
-using Abt.Controls.SciChart.Common.Extensions;
 using Abt.Controls.SciChart.Model.DataSeries;
-using Abt.Controls.SciChart.Common.XmlSerialization;
 using Abt.Controls.SciChart.Visuals.Axes;
-using Abt.Controls.SciChart.Visuals.Tooltips;
 using Abt.Controls.SciChart.Visuals.RenderableSeries;
 using Abt.Controls.SciChart;
-using Abt.Controls.SciChart.Visuals.PointMarkers;
 using DataAnalysisControl.Charting.ViewModel;
 
 namespace Torrozo.UI.Charting.View

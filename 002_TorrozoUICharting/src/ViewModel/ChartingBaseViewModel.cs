@@ -8,7 +8,6 @@ using Torrozo.Core.Utilities;
 using Npgsql;
 using System.Text.RegularExpressions;
 using Torrozo.DataAnalysis.Core;
-using Torrozo.DataAnalysis.FileProcessor;
 using DataAnalysisControl.Core;
 
 using System.ComponentModel;
@@ -184,7 +183,7 @@ namespace Torrozo.UI.Charting.ViewModel
                         // 42P01 is PostgreSQL's "undefined table" code. A missing table is an
                         // expected case here, since day tables may not exist, so the connection is
                         // kept.
-                        if (e is NpgsqlException && string.Compare((e as NpgsqlException).Code, "42P01", true) == 0)
+                        if (e is PostgresException && string.Compare((e as PostgresException).SqlState, "42P01", true) == 0)
                         {
                             //说明找不到这个表
                             string error = string.Format("执行SQL：【{0}】 发生Table不存在", cmdText);
@@ -372,19 +371,20 @@ namespace Torrozo.UI.Charting.ViewModel
                 try
                 {
                     string sql = "select time AS InternalTimeStamp";
-                    foreach (string st in dataIdList)
+                    foreach (string st in dataIdList.Distinct())
                     {
                         // Virtual device names are left out of the SELECT because they are not
-                        // columns of the day table. The key check keeps a duplicate id from being
-                        // selected twice or added twice to the dictionary.
-                        if (!returnDatas.Keys.Contains(st) && !st.Contains("PM.VirtualDevice"))
+                        // columns of the day table. Each id is selected once a day, and its
+                        // DataItem is added on the first day only.
+                        if (!st.Contains("PM.VirtualDevice"))
                         {
-                            returnDatas.Add(st, new DataItem()
-                            {
-                                DataName = st,
-                                RawData = new List<float>(),
-                                TimeStamp = new List<DateTime>()
-                             });
+                            if (!returnDatas.Keys.Contains(st))
+                                returnDatas.Add(st, new DataItem()
+                                {
+                                    DataName = st,
+                                    RawData = new List<float>(),
+                                    TimeStamp = new List<DateTime>()
+                                });
 
                             // Column names are quoted identifiers with embedded quotes doubled, so
                             // dotted names such as "PM.x.y" are read as one column.

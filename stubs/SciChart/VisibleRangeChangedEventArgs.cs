@@ -1,0 +1,12 @@
+// Stand-in for Abt.Controls.SciChart.VisibleRangeChangedEventArgs (a chart renderer's axis event).
+using System;
+
+namespace Abt.Controls.SciChart
+{
+    /// <summary>
+    /// Raised by an axis after its visible range changed.
+    /// </summary>
+    public class VisibleRangeChangedEventArgs : EventArgs
+    {
+    }
+}
