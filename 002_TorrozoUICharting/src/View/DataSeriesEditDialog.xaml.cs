@@ -38,7 +38,7 @@ namespace Torrozo.UI.Charting.View
         
         private void OnRemoveChartingItem(object sender, RoutedEventArgs e)
         {
-            // Each button's Tag holds the series name. The handlers cast it directly to string.
+            // Each button's Tag holds the series' UniqueId. The handlers cast it directly to string.
             string dsn = (string)((Button)sender).Tag;
             _viewModel.CommonViewModel.RemoveDataSeries(dsn);
         }
