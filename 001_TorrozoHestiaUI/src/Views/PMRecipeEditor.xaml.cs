@@ -1,7 +1,6 @@
 using Torrozo.Core.Account;
 using Torrozo.Core.RT.Log;
 using Torrozo.Core.UI.MVVM;
-using Torrozo.Core.UI.View.Common;
 using Torrozo.Core.Util;
 using Torrozo.Hestia.Common;
 using Torrozo.Hestia.UI.ViewModel;
@@ -154,7 +153,7 @@ namespace Torrozo.Hestia.UI.Views
             catch (Exception ex)
             {
                 LOG.Write(ex);
-                MessageBox.Show(string.Format(Application.Current.Resources["GlobalLableTitleRecipeEditor"].ToString(), ex.Message),
+                MessageBox.Show(ex.Message,
                     Application.Current.Resources["GlobalLableTitleRecipeEditor"].ToString(), MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
@@ -792,9 +791,6 @@ namespace Torrozo.Hestia.UI.Views
             if (dlg.ShowDialog() != true)
                 return;
             string fileName = dlg.FileName;
-            // Exporting also makes the exported recipe the current recipe name shown in the header
-            // label.
-            _viewModel.CurrentRecipeName = recipeName;
             string xmlRecipeData = _viewModel.LoadRecipe(recipeName);
 
             XmlDocument doc = new XmlDocument();
@@ -890,9 +886,9 @@ namespace Torrozo.Hestia.UI.Views
                         worksheet.Cells[0, 3] = new Cell(recipeName);
                         for (int m = 0; m < controlNames.Count; m++)
                         {
-                            // The same widths are set again on each pass. The index and the width
-                            // are both truncated to ushort.
-                            worksheet.Cells.ColumnWidth[(ushort)(m + 1)] = (ushort)4000;
+                            // The step's column is widened, again for each row. The index and the
+                            // width are both truncated to ushort.
+                            worksheet.Cells.ColumnWidth[(ushort)(i + 3)] = (ushort)4000;
                             // Every control name from the format must exist in the data step, or
                             // the indexer throws and the export fails.
                             string recipeValue = numbers[controlNames[m]];

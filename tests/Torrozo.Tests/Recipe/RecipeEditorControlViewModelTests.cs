@@ -1,7 +1,8 @@
 using System.Linq;
 using System.Xml.Linq;
+using Hestia.UI.ViewModel;
 using Torrozo.Hestia.Common;
-using Torrozo.Jet.UI;
+using Torrozo.Hestia.UI.ViewModel;
 using Torrozo.UI.RecipeEditor.ViewModel;
 using Xunit;
 
@@ -14,13 +15,17 @@ namespace Torrozo.Tests.Recipe
         {
         }
 
+        /// <summary>
+        /// Opening a recipe of the tree and saving it, as PMRecipeEditor does with its table.
+        /// </summary>
         [Fact]
         public void TheTableEditsTheStepValuesOfARecipeFromTheRtAndGivesItBackForSaving()
         {
-            var recipe = UiApplication.Instance.WCF.Recipe;
+            var vm = new RecipeEditorViewModel(new UiRecipeManager(), ((ModuleName)0).ToString());
             var table = new RecipeEditorControlViewModel();
             table.User = "admin";
-            table.LoadRecipe(recipe.GetRecipeFormatXml(ModuleName.PM), recipe.LoadRecipe(ModuleName.PM, "Standard"), -1);
+            vm.CurrentRecipeName = "Standard";
+            table.LoadRecipe(vm.RecipeFormat, vm.LoadRecipe(vm.CurrentRecipeName), -1);
 
             var rfPower = table.Rows.Single(r => r.DisplayName == "RF Power (W)");
             Assert.Equal(3, table.StepCount);
@@ -34,8 +39,8 @@ namespace Torrozo.Tests.Recipe
             rfPower.Values[1] = "450";
             Assert.Empty(table.Errors);
 
-            Assert.True(recipe.SaveRecipe(ModuleName.PM, "Standard", table.GetRecipeContentString()));
-            var saved = XDocument.Parse(recipe.LoadRecipe(ModuleName.PM, "Standard")).Root;
+            Assert.True(vm.SaveRecipe(vm.CurrentRecipeName, table.GetRecipeContentString()));
+            var saved = XDocument.Parse(vm.LoadRecipe(vm.CurrentRecipeName)).Root;
             var step = saved.Elements("Step").ElementAt(1);
             Assert.Equal("450", (string)step.Attribute("RfPower"));
             Assert.Equal("Process", (string)step.Attribute("StepName"));
