@@ -55,6 +55,7 @@ namespace Torrozo.Hestia.UI.ViewModel
                 {
                     "GasLineConfig_Gas1Enable","GasLineConfig_Gas1Name","GasLineConfig_Gas2Enable","GasLineConfig_Gas2Name","GasLineConfig_Gas3Enable","GasLineConfig_Gas3Name",
                     "GasLineConfig_Gas4Enable","GasLineConfig_Gas4Name","GasLineConfig_Gas5Enable","GasLineConfig_Gas5Name","RfConfig_EnablePulsingFunction",
+                    "RfConfig_EnableC1C2Position","RfConfig_EnableReflectPower",
                     "PressureControlConfig_EnableThrottleValve","PressureControlConfig_PumpEnableN2Pressure","PressureControlConfig_PumpEnableWaterFlow"
                 }
             );

@@ -31,6 +31,8 @@ namespace Torrozo.Hestia.UI.ViewModel
                 "GasLineConfig_Gas5Enable",
                 "GasLineConfig_Gas5Name",
                 "RfConfig_EnablePulsingFunction",
+                "RfConfig_EnableC1C2Position",
+                "RfConfig_EnableReflectPower",
                 "PressureControlConfig_EnableThrottleValve",
                 "PressureControlConfig_PumpEnableN2Pressure",
                 "PressureControlConfig_PumpEnableWaterFlow",
