@@ -247,7 +247,7 @@ namespace Torrozo.Hestia.UI.Properties
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The power value : {0} is not valid, it should be 0-1..
+        ///   Looks up a localized string similar to The power value : {0} is not valid, it should be 0-{1}..
         /// </summary>
         public static string OverviewViewModel_DoRfPower_Power0IsNotValidShouldBeIn0And1 {
             get {

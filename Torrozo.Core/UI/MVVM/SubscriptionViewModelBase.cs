@@ -8,21 +8,25 @@ namespace Torrozo.Core.UI.MVVM
 {
     /// <summary>
     /// A view model whose [Subscription] properties are filled from the runtime on each tick:
-    /// their keys go to PollDataFunction, and each property whose key comes back is set.
+    /// their keys go to PollDataFunction, and each property whose key comes back is set. Two
+    /// properties may share a key; both are set.
     /// </summary>
     public class SubscriptionViewModelBase : TimerViewModelBase
     {
-        private readonly Dictionary<string, PropertyInfo> _subscriptions;
+        private readonly Dictionary<string, List<PropertyInfo>> _subscriptions;
 
         public SubscriptionViewModelBase(string vmName)
             : base(vmName)
         {
-            _subscriptions = new Dictionary<string, PropertyInfo>();
+            _subscriptions = new Dictionary<string, List<PropertyInfo>>();
             foreach (var property in GetType().GetProperties(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
             {
                 var subscription = (SubscriptionAttribute)property.GetCustomAttributes(typeof(SubscriptionAttribute), true).FirstOrDefault();
-                if (subscription != null)
-                    _subscriptions[subscription.Key] = property;
+                if (subscription == null)
+                    continue;
+                if (!_subscriptions.ContainsKey(subscription.Key))
+                    _subscriptions[subscription.Key] = new List<PropertyInfo>();
+                _subscriptions[subscription.Key].Add(property);
             }
         }
 
@@ -46,8 +50,10 @@ namespace Torrozo.Core.UI.MVVM
             InvokeBeforeUpdateProperty(data);
             foreach (var pair in data)
             {
-                PropertyInfo property;
-                if (_subscriptions.TryGetValue(pair.Key, out property) && property.CanWrite)
+                List<PropertyInfo> properties;
+                if (!_subscriptions.TryGetValue(pair.Key, out properties))
+                    continue;
+                foreach (var property in properties.Where(p => p.CanWrite))
                     property.SetValue(this, pair.Value, null);
             }
             InvokeAllPropertyChanged();

@@ -55,6 +55,11 @@ namespace Torrozo.Tests.Hestia
                 WcfClient.Instance.Register();
             }
             Assert.True(WcfClient.Instance.IsConnectedWithRT);
+
+            // The invoke and query channels still point at the stopped RT, and each would lose its
+            // next call; fresh clients for the tests that follow.
+            WcfClient.Instance.Terminate();
+            WcfClient.Instance.Initialize();
         }
     }
 }

@@ -1257,14 +1257,14 @@ namespace Hestia.UI.ViewModel
                         rfMatchPositionC1SetPoint < 0 ||
                         rfMatchPositionC1SetPoint > 100)
                     {
-                        errMsgList.Add("射频适配位置C设定值" + RfMatchPositionC1SetPoint + "无效");
+                        errMsgList.Add("射频适配位置C1设定值" + RfMatchPositionC1SetPoint + "无效");
                     }
 
                     if (string.IsNullOrEmpty(RfMatchPositionC2SetPoint) ||
                         rfMatchPositionC2SetPoint < 0 ||
                         rfMatchPositionC2SetPoint > 100)
                     {
-                        errMsgList.Add("射频适配位置C设定值" + RfMatchPositionC2SetPoint + "无效");
+                        errMsgList.Add("射频适配位置C2设定值" + RfMatchPositionC2SetPoint + "无效");
                     }
                 }
                 
