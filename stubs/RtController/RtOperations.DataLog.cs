@@ -10,14 +10,6 @@ namespace RtController
     public partial class RtOperations
     {
         /// <summary>
-        /// Recipe name, lot barcode: a run of the recipe starts.
-        /// </summary>
-        public void START_RECIPE(object[] args)
-        {
-            RecordRecipeRun(Convert.ToString(args[0]));
-        }
-
-        /// <summary>
         /// Records a new run of the recipe, with one sample of each number data value taken now, and
         /// makes its data log name the current one.
         /// </summary>
