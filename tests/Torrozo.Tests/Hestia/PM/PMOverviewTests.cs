@@ -88,10 +88,11 @@ namespace Torrozo.Tests.Hestia.PM
             sc.RetrieveAll();
             sc.Update(UiApplication.Instance.WCF.Query.PollConfig(sc.GetKeys()));
 
+            var config = _rt.Server.State.Config;
             Assert.True(sc.GasLineConfig.Gas1Enable);
             Assert.False(sc.GasLineConfig.Gas5Enable);
-            Assert.Equal(100, sc.ProcessConfig.ElectrodeTemperatureCriticalDefault);
-            Assert.Equal(5, sc.BarcodeConfig.MaxLotBarcodeCount);
+            Assert.Equal(config["ProcessConfig_ElectrodeTemperatureCriticalDefault"], sc.ProcessConfig.ElectrodeTemperatureCriticalDefault);
+            Assert.Equal(config["BarcodeConfig_MaxLotBarcodeCount"], sc.BarcodeConfig.MaxLotBarcodeCount);
 
             var values = sc.GetValue();
             sc.Update("GasLineConfig_Gas1Enable", "false");
