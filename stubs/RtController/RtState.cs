@@ -89,7 +89,8 @@ namespace RtController
         /// <summary>
         /// Each element is &lt;Data|Config Key="" Type="" Value=""/&gt;; Type is a plain type name
         /// (bool, int, double, string), List&lt;EventItem&gt; (error events, their descriptions split
-        /// at ';') or a data contract class of Torrozo.Core, made new.
+        /// at ';') or a data contract class of Torrozo.Core, made new with the members
+        /// that Value sets ("Name=value;Name=value").
         /// </summary>
         private void Seed(XDocument doc)
         {
@@ -119,7 +120,15 @@ namespace RtController
                 case "List<EventItem>": return value.Split(';').Select(d => new EventItem { Level = EventLevel.Error, Source = "RT", Description = d }).ToList();
             }
             var type = typeof(ModuleName).Assembly.GetType(typeName, true);
-            return Activator.CreateInstance(type);
+            object instance = Activator.CreateInstance(type);
+            // A data contract's Value, where given, sets its members: "Name=value;Name=value".
+            foreach (var item in (value ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                var pair = item.Split('=');
+                var member = type.GetProperty(pair[0]);
+                member.SetValue(instance, Convert.ChangeType(pair[1], member.PropertyType, CultureInfo.InvariantCulture), null);
+            }
+            return instance;
         }
 
         /// <summary>
