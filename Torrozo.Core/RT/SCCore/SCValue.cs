@@ -86,7 +86,8 @@ namespace Torrozo.Core.RT.SCCore
 
         /// <summary>
         /// Sets each value whose key names an item; others are passed over. A null dictionary (no
-        /// answer from the runtime) changes nothing.
+        /// answer from the runtime) changes nothing. Text is read in the current culture, the one
+        /// the view models write values in.
         /// </summary>
         public void Update(Dictionary<string, object> values)
         {
@@ -97,7 +98,7 @@ namespace Torrozo.Core.RT.SCCore
                 object group;
                 PropertyInfo item = Find(pair.Key, out group);
                 if (item != null && pair.Value != null)
-                    item.SetValue(group, Convert.ChangeType(pair.Value, item.PropertyType, CultureInfo.InvariantCulture), null);
+                    item.SetValue(group, Convert.ChangeType(pair.Value, item.PropertyType, CultureInfo.CurrentCulture), null);
             }
         }
 
