@@ -1,7 +1,10 @@
 // Stand-in for Abt.Controls.SciChart.Visuals.SciChartSurface (a chart renderer's chart): holds the axes,
 // series, annotations and modifiers; it draws nothing.
+using System.Collections;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Abt.Controls.SciChart.ChartModifiers;
@@ -114,6 +117,14 @@ namespace Abt.Controls.SciChart.Visuals
         {
             if (child != null)
                 AddLogicalChild(child);
+        }
+
+        /// <summary>
+        /// WPF hands a data context set on the view down through LogicalChildren only.
+        /// </summary>
+        protected override IEnumerator LogicalChildren
+        {
+            get { return new List<object> { XAxis, YAxis, ChartModifier }.Concat(Annotations).Where(c => c != null).GetEnumerator(); }
         }
 
         private void Annotations_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
