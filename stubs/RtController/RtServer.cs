@@ -37,6 +37,11 @@ namespace RtController
             foreach (var contract in typeof(RtService).GetInterfaces())
                 KnownTypes.AddTo(_host.AddServiceEndpoint(contract, binding, string.Format("net.tcp://127.0.0.1:{0}/{1}", port, contract.Name.Substring(1))).Contract);
             _host.Open();
+            // One call of its own before any client's: under Mono, first calls that come at once
+            // race to open the service's single instance, and the losers hang.
+            var factory = new ChannelFactory<IQueryDataService>(binding, string.Format("net.tcp://127.0.0.1:{0}/QueryDataService", port));
+            factory.CreateChannel().GetConfigFileContent("");
+            factory.Close();
         }
 
         public void Stop()
