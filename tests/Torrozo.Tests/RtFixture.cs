@@ -19,6 +19,10 @@ namespace Torrozo.Tests
 
         public RtFixture()
         {
+            // The program and the stand-in share this process's thread pool, and both block pool
+            // threads in calls to each other; enough threads at once keep a call from waiting for
+            // the pool to grow.
+            ThreadPool.SetMinThreads(32, 32);
             Start();
             UiApplication.Instance.Initialize();
         }

@@ -21,6 +21,10 @@ namespace Torrozo.Tests.Charting
         {
             Name = "torrozo_test_" + name;
             CONTEXT.SetContext(new TestChartingContext());
+            // Mono's WCF leaves its dispatch transaction on the pool threads it ran the RT tests'
+            // calls on, and this test may run on one: the control's connections (Enlist=true)
+            // would join it, and DROP DATABASE can't run in a transaction.
+            System.Transactions.Transaction.Current = null;
             Execute("postgres", string.Format("DROP DATABASE IF EXISTS \"{0}\" WITH (FORCE); ", Name));
             Execute("postgres", string.Format("CREATE DATABASE \"{0}\";", Name));
             Execute(Name, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Charting", "TorrozoCharting.sql")));
