@@ -20,7 +20,7 @@ namespace RtController
             lock (_state.Locker)
             {
                 _state.Data["System.SelectedPMRecipeName"] = Convert.ToString(args[0]);
-                _state.Data["Chamber.PmStatus"] = (int)PMState.STEP_RUNNING;
+                _state.Data[PmStatusKey] = (int)PMState.STEP_RUNNING;
             }
             RecordRecipeRun(Convert.ToString(args[0]));
         }
@@ -39,7 +39,7 @@ namespace RtController
         {
             lock (_state.Locker)
             {
-                _state.Data["Chamber.PmStatus"] = (int)PMState.IDLE;
+                _state.Data[PmStatusKey] = (int)PMState.IDLE;
             }
         }
 
