@@ -1,4 +1,4 @@
-// Stand-in for the tool's runtime controller (RT): config writes and device statistics resets.
+// Stand-in for the tool's runtime controller (RT): config writes and the device statistics.
 using System;
 using Torrozo.Core.Common.DeviceData;
 
@@ -33,6 +33,21 @@ namespace RtController
                 statistics.UsageCount = 0;
                 statistics.UsageHours = 0;
                 statistics.LastResetTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            }
+        }
+
+        /// <summary>
+        /// A recipe run counts one batch and one processed material, and one use of the RF
+        /// generator and of the pump.
+        /// </summary>
+        private void CountRecipeRun()
+        {
+            lock (_state.Locker)
+            {
+                _state.Config["System_TotalBatchCount"] = Convert.ToInt32(_state.Config["System_TotalBatchCount"]) + 1;
+                _state.Config["System_TotalProcessedMaterialCount"] = Convert.ToInt32(_state.Config["System_TotalProcessedMaterialCount"]) + 1;
+                ((AITStatisticsData)_state.Data["Device.System.RfGenerator"]).UsageCount++;
+                ((AITStatisticsData)_state.Data["Device.System.PmPump"]).UsageCount++;
             }
         }
     }

@@ -1,6 +1,7 @@
 // Stand-in for the tool's runtime controller (RT): the process module operations of PM Overview.
 using System;
 using System.Globalization;
+using System.Linq;
 using Torrozo.Core.Common.DeviceData;
 using Torrozo.Hestia.Common;
 using Torrozo.Platform;
@@ -8,7 +9,7 @@ using Torrozo.Platform;
 namespace RtController
 {
     /// <summary>
-    /// The PM operations that carry a value write it into the state; the others are only recorded.
+    /// The PM operations: each sets the chamber's state of its name and the devices it moves.
     /// </summary>
     public partial class RtOperations
     {
@@ -21,8 +22,18 @@ namespace RtController
             {
                 _state.Data["System.SelectedPMRecipeName"] = Convert.ToString(args[0]);
                 _state.Data[PmStatusKey] = (int)PMState.STEP_RUNNING;
+                _state.Data["System.RecipeStepNo"] = 1;
+                CountRecipeRun();
             }
             RecordRecipeRun(Convert.ToString(args[0]));
+        }
+
+        public void SKIP_TO_NEXT_STEP(object[] args)
+        {
+            lock (_state.Locker)
+            {
+                _state.Data["System.RecipeStepNo"] = (int)_state.Data["System.RecipeStepNo"] + 1;
+            }
         }
 
         public void STOP_RECIPE(object[] args)
@@ -35,12 +46,94 @@ namespace RtController
             SetPmIdle();
         }
 
+        /// <summary>
+        /// The recipe-alarm dialog's abort: as ABORT.
+        /// </summary>
+        public void RecipeAbort(object[] args)
+        {
+            SetPmIdle();
+        }
+
+        /// <summary>
+        /// The chamber is idle: every valve closed, the pump and the RF off.
+        /// </summary>
         private void SetPmIdle()
         {
             lock (_state.Locker)
             {
                 _state.Data[PmStatusKey] = (int)PMState.IDLE;
+                foreach (var valve in _state.Data.Values.OfType<AITValveData>())
+                    valve.IsOpen = valve.SetPoint = false;
+                ((AITPumpData)_state.Data["Device.System.ChamberPump"]).IsRunning = false;
+                ((AITRfData)_state.Data["Device.System.Rf"]).IsRfOn = false;
             }
+        }
+
+        /// <summary>
+        /// The chamber goes into the state with the named valves open.
+        /// </summary>
+        private void SetPmState(PMState state, params string[] valves)
+        {
+            lock (_state.Locker)
+            {
+                _state.Data[PmStatusKey] = (int)state;
+                foreach (var name in valves)
+                {
+                    var valve = (AITValveData)_state.Data["Device.System." + name];
+                    valve.IsOpen = valve.SetPoint = true;
+                }
+            }
+        }
+
+        public void PUMP(object[] args)
+        {
+            SetPmState(PMState.PUMPING, "ChamberPumpValve");
+            lock (_state.Locker)
+            {
+                ((AITPumpData)_state.Data["Device.System.ChamberPump"]).IsRunning = true;
+            }
+        }
+
+        public void VENT(object[] args)
+        {
+            SetPmState(PMState.VENTING, "VentValve");
+        }
+
+        public void CYCLE_PURGE(object[] args)
+        {
+            SetPmState(PMState.CYCLE_PURGE, "ChamberPurgeValve");
+        }
+
+        /// <summary>
+        /// The valves of the gas lines whose MFC has a set point open.
+        /// </summary>
+        public void GAS_FLOW(object[] args)
+        {
+            lock (_state.Locker)
+            {
+                SetPmState(PMState.GAS_FLOW, Enumerable.Range(1, 4).Where(i => ((AITMfcData)_state.Data["Device.System.GP" + i + "FlowController"]).SetPoint > 0)
+                    .Select(i => "GP" + i + "Valve").ToArray());
+            }
+        }
+
+        /// <summary>
+        /// End condition, RF time, electrode and critical temperature: the RF is on.
+        /// </summary>
+        public void MDO_POWER_ON_RF(object[] args)
+        {
+            SetPmState(PMState.RF_ON);
+            lock (_state.Locker)
+            {
+                ((AITRfData)_state.Data["Device.System.Rf"]).IsRfOn = true;
+            }
+        }
+
+        /// <summary>
+        /// Takes the pump set points written by OPERATION_MODULE_INIT_DATA: the chamber is ready to pump.
+        /// </summary>
+        public void LOAD_CONFIG(object[] args)
+        {
+            SetSystemData("System.IsPumpingOkForProcess", true);
         }
 
         /// <summary>
@@ -52,7 +145,8 @@ namespace RtController
         }
 
         /// <summary>
-        /// The flow set points of gas lines 1 to 5, to the MFCs the stand-in has.
+        /// The flow set points of gas lines 1 to 5, to the MFCs the stand-in has and to the monitor
+        /// data; with a set point above 0 the gas is ready to flow.
         /// </summary>
         public void SET_FLOW(object[] args)
         {
@@ -63,7 +157,10 @@ namespace RtController
                     object mfc;
                     if (_state.Data.TryGetValue("Device.System.GP" + (i + 1) + "FlowController", out mfc) && mfc is AITMfcData)
                         ((AITMfcData)mfc).SetPoint = ToDouble(args[i]);
+                    _state.Data["System.IoMfc.MfcGas" + (i + 1) + ".SetPoint"] = ToDouble(args[i]);
                 }
+                if (args.Any(a => ToDouble(a) > 0))
+                    _state.Data["System.IsGasFlowingOkForProcess"] = true;
             }
         }
 

@@ -18,8 +18,27 @@ namespace Torrozo.Tests.Recipe
     {
         private readonly RecipeEditorViewModel _vm = new RecipeEditorViewModel(new UiRecipeManager(), ((ModuleName)0).ToString());
 
+        private readonly RtFixture _rt;
+
         public RecipeEditorViewModelTests(RtFixture rt)
         {
+            _rt = rt;
+        }
+
+        [Fact]
+        public void TheBarcodeFlagFollowsTheRtConfig()
+        {
+            _rt.Server.State.SetConfig("BarcodeConfig_EnableBarcode", true);
+            try
+            {
+                // What PMRecipeEditor calls before it lays out the barcode row.
+                _vm.UpdateAllConfig();
+                Assert.True(_vm.IsBarcodeEnabled);
+            }
+            finally
+            {
+                _rt.Server.State.SetConfig("BarcodeConfig_EnableBarcode", false);
+            }
         }
 
         private List<string> ListedNames()

@@ -18,6 +18,8 @@ namespace Hestia.UI.ViewModel
         {
             _recipeManager = recipeManager;
             _chamId = chamId;
+            // Registers the key that IsBarcodeEnabled reads.
+            SCLocal.AddKey("BarcodeConfig_EnableBarcode");
         }
 
         /// <summary>
