@@ -76,8 +76,9 @@ namespace Torrozo.UI.Charting.View
                     archive.BeginTime = _source.BeginTime;
                     archive.ChamId = _source.ChamberName;
                     archive.WaferDisplayIndex = _source.WaferDisplayIndex;
-                    // The archive gets DataItems of its own, so the plotted source keeps its data.
-                    archive.Datas = _source.Datas.ToDictionary(d => d.Key, d => new DataItem { DataName = d.Value.DataName, TimeStamp = new List<DateTime>(), RawData = new List<float>() });
+                    // The archive gets DataItems of its own, so the plotted source keeps its data,
+                    // and none for the virtual devices, whose names GetDbData leaves out.
+                    archive.Datas = _source.Datas.Where(d => !d.Key.Contains("PM.VirtualDevice")).ToDictionary(d => d.Key, d => new DataItem { DataName = d.Value.DataName, TimeStamp = new List<DateTime>(), RawData = new List<float>() });
                     archive.Description = _source.Description;
                     archive.EndTime = _source.EndTime;
 

@@ -194,7 +194,7 @@ namespace Torrozo.UI.Charting.ViewModel
                 for (int iCount = 0; iCount < data.RawData.Count; iCount++)
                 {
                     time = data.TimeStamp[iCount];
-                    measure = data.RawData[iCount];
+                    measure = data.RawData[iCount] * factor + offset;
 
                     if (time > beginTimeSource && time < endTimeSource)
                     {
