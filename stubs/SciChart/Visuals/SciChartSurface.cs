@@ -1,5 +1,5 @@
 // Stand-in for Abt.Controls.SciChart.Visuals.SciChartSurface (a chart renderer's chart): holds the axes,
-// series, annotations and modifiers; it draws nothing.
+// series, annotations and modifiers; it draws nothing but its background, which takes the mouse.
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -7,6 +7,7 @@ using System.Collections.Specialized;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
 using Abt.Controls.SciChart.ChartModifiers;
 using Abt.Controls.SciChart.Model.DataSeries;
 using Abt.Controls.SciChart.Visuals.Annotations;
@@ -35,6 +36,7 @@ namespace Abt.Controls.SciChart.Visuals
         {
             RenderableSeries = new ObservableCollection<IRenderableSeries>();
             Annotations = new AnnotationCollection();
+            Background = Brushes.Transparent;
         }
 
         public IAxis XAxis
@@ -94,6 +96,14 @@ namespace Abt.Controls.SciChart.Visuals
         public void InvalidateElement()
         {
             InvalidateVisual();
+        }
+
+        /// <summary>
+        /// The background is drawn so the surface is hit by the mouse, e.g. for MouseDoubleClick.
+        /// </summary>
+        protected override void OnRender(DrawingContext drawingContext)
+        {
+            drawingContext.DrawRectangle(Background, null, new Rect(RenderSize));
         }
 
         private static IRange Union(IRange a, IRange b)

@@ -1,21 +1,34 @@
 // Stand-in for Abt.Controls.SciChart.Model.DataSeries.DataSeries (a chart renderer's data series).
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 
 namespace Abt.Controls.SciChart.Model.DataSeries
 {
     /// <summary>
-    /// Keeps the appended points in order.
+    /// Keeps the appended points in order, and tells the legend when its name changes.
     /// </summary>
-    public abstract class DataSeries<TX, TY> : IDataSeries
+    public abstract class DataSeries<TX, TY> : IDataSeries, INotifyPropertyChanged
         where TX : IComparable
         where TY : IComparable
     {
         private readonly List<TX> _xValues = new List<TX>();
         private readonly List<TY> _yValues = new List<TY>();
+        private string _seriesName;
 
-        public string SeriesName { get; set; }
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public string SeriesName
+        {
+            get { return _seriesName; }
+            set
+            {
+                _seriesName = value;
+                if (PropertyChanged != null)
+                    PropertyChanged(this, new PropertyChangedEventArgs("SeriesName"));
+            }
+        }
 
         public IList<TX> XValues
         {
