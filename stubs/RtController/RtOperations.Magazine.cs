@@ -21,7 +21,7 @@ namespace RtController
 
         /// <summary>
         /// Arguments: device name, "MoveTo", speed, position. The named motor is at the position
-        /// at once.
+        /// at once, with its pulse count.
         /// </summary>
         public void MagazineTaskTest(object[] args)
         {
@@ -30,7 +30,7 @@ namespace RtController
                 var motor = _state.Data.Values.OfType<AITServoMotorData>().FirstOrDefault(m => m.DeviceName == (string)args[0]);
                 if (motor == null)
                     throw new ArgumentException("No motor " + args[0]);
-                motor.PositionFeedback = Convert.ToDouble(args[3], CultureInfo.InvariantCulture);
+                MoveMotor(motor, Convert.ToDouble(args[3], CultureInfo.InvariantCulture));
             }
         }
 

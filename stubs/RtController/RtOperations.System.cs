@@ -11,16 +11,20 @@ namespace RtController
     public partial class RtOperations
     {
         /// <summary>
-        /// The job state is kept as the int of its ATMJobState, as the job screen reads it.
+        /// The job state is kept as the int of its ATMJobState, as the job screen reads it: auto
+        /// leaves it Idle, where the screen offers Manual and Start, and manual leaves it Auto, where
+        /// it offers Auto.
         /// </summary>
         public void JobAuto(object[] args)
         {
-            SetSystemData("System.JobState", (int)ATMJobState.Auto);
+            SetSystemData("System.JobState", (int)ATMJobState.Idle);
+            SetSystemData("System.IsAutoMode", true);
         }
 
         public void JobManual(object[] args)
         {
-            SetSystemData("System.JobState", (int)ATMJobState.Idle);
+            SetSystemData("System.JobState", (int)ATMJobState.Auto);
+            SetSystemData("System.IsAutoMode", false);
         }
 
         public void JobStart(object[] args)
@@ -49,21 +53,29 @@ namespace RtController
         }
 
         /// <summary>
-        /// args: the magazine type's name. Its type from the magazine XML comes back as the
-        /// feedback (null when the XML has none of that name).
+        /// args: the magazine type's name.
         /// </summary>
         public void SelectAtmMagazineType(object[] args)
         {
-            string name = (string)args[0];
+            SelectMagazineType("Name", (string)args[0]);
+        }
+
+        /// <summary>
+        /// The magazine type whose attribute (Name or Id) has the value becomes the selected TM
+        /// recipe, and its type from the magazine XML comes back as the feedback (null when the XML
+        /// has none such; the selection is then the value).
+        /// </summary>
+        private void SelectMagazineType(string attribute, string value)
+        {
             MagazineType type = null;
             lock (_state.Locker)
             {
                 var element = string.IsNullOrEmpty(_state.MagazineXml) ? null : XDocument.Parse(_state.MagazineXml).Root
-                    .Elements("MagazineType").FirstOrDefault(e => (string)e.Attribute("Name") == name);
+                    .Elements("MagazineType").FirstOrDefault(e => (string)e.Attribute(attribute) == value);
                 if (element != null)
-                    type = new MagazineType { Id = (string)element.Attribute("Id"), Name = name, Slot = (int?)element.Attribute("Slot") ?? 0 };
+                    type = new MagazineType { Id = (string)element.Attribute("Id"), Name = (string)element.Attribute("Name"), Slot = (int?)element.Attribute("Slot") ?? 0 };
             }
-            SetSystemData("System.SelectedTMRecipeName", name);
+            SetSystemData("System.SelectedTMRecipeName", type == null ? value : type.Name);
             SetSystemData("System.MagazineSelectionFeedback", type);
         }
 
