@@ -56,7 +56,7 @@ namespace Torrozo.Hestia.UI.ViewModel
         [Subscription(HestiaDevice.platform, "Device.Platform")]
         public AITTransferPlatformData TransferData { get; set; }
 
-        MagazineNodeItem _currentNodeSelection;
+        MagazineNodeItem _currentNodeSelection = new MagazineNodeItem();
         public MagazineNodeItem CurrentNodeSelection 
         { 
             get 

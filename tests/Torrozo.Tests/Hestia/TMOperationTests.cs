@@ -59,5 +59,24 @@ namespace Torrozo.Tests.Hestia
             vm.SetAutoCommand.Execute(null);
             Assert.False(platform.DO_TM_Ask_auto_model);
         }
+
+        [Fact]
+        public void UploadBeforeAnySelectionSendsTheEmptyDefaultItem()
+        {
+            string seed = _rt.Server.State.MagazineXml;
+            try
+            {
+                var vm = new TMAutoOperationViewModel();
+                vm.RecipeUploadCommand.Execute(null);
+
+                var upload = _rt.Server.State.Operations.Last();
+                Assert.Equal("TM_OPERATION", upload.Item1);
+                Assert.Equal(new object[] { "platform", "SET_POINT", "<MagazineConfig />", null }, upload.Item2);
+            }
+            finally
+            {
+                _rt.Server.State.MagazineXml = seed;
+            }
+        }
     }
 }
