@@ -54,14 +54,15 @@ namespace RtController
         }
 
         /// <summary>
-        /// A Physical event of that level with the text as its description.
+        /// An event of that level and type, with the text as its description and the event code given.
         /// </summary>
-        public void SendEvent(string description, EventLevel level = EventLevel.Info, EventType type = EventType.Physical)
+        public void SendEvent(string description, EventLevel level = EventLevel.Info, EventType type = EventType.Physical, string eventEnum = null)
         {
             SendEvent(new EventItem
             {
                 Type = type,
                 Level = level,
+                EventEnum = eventEnum,
                 Source = "RT",
                 Description = description,
                 GlobalDescription_en = description,
