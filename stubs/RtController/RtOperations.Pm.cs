@@ -87,9 +87,9 @@ namespace RtController
 
         public void PUMP(object[] args)
         {
-            SetPmState(PMState.PUMPING, "ChamberPumpValve");
             lock (_state.Locker)
             {
+                SetPmState(PMState.PUMPING, "ChamberPumpValve");
                 ((AITPumpData)_state.Data["Device.System.ChamberPump"]).IsRunning = true;
             }
         }
@@ -121,9 +121,9 @@ namespace RtController
         /// </summary>
         public void MDO_POWER_ON_RF(object[] args)
         {
-            SetPmState(PMState.RF_ON);
             lock (_state.Locker)
             {
+                SetPmState(PMState.RF_ON);
                 ((AITRfData)_state.Data["Device.System.Rf"]).IsRfOn = true;
             }
         }
@@ -155,12 +155,13 @@ namespace RtController
                 for (int i = 0; i < args.Length; i++)
                 {
                     object mfc;
+                    double setPoint = ToDouble(args[i]);
                     if (_state.Data.TryGetValue("Device.System.GP" + (i + 1) + "FlowController", out mfc) && mfc is AITMfcData)
-                        ((AITMfcData)mfc).SetPoint = ToDouble(args[i]);
-                    _state.Data["System.IoMfc.MfcGas" + (i + 1) + ".SetPoint"] = ToDouble(args[i]);
+                        ((AITMfcData)mfc).SetPoint = setPoint;
+                    _state.Data["System.IoMfc.MfcGas" + (i + 1) + ".SetPoint"] = setPoint;
+                    if (setPoint > 0)
+                        _state.Data["System.IsGasFlowingOkForProcess"] = true;
                 }
-                if (args.Any(a => ToDouble(a) > 0))
-                    _state.Data["System.IsGasFlowingOkForProcess"] = true;
             }
         }
 
