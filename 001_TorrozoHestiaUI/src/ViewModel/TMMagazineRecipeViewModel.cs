@@ -25,8 +25,8 @@ namespace Torrozo.Hestia.UI.ViewModel
             PosMoveTestCommand = new DelegateCommand<object>(PosMoveTest);
             SetProductInfoCommand = new DelegateCommand<object>(PerformSetProductInfo);
             MagazineRecipes = new ObservableCollection<MagazineNodeItem>();
-            UpdateMagazineList();
             NodeSetPoint = new MagazineNodeItem();
+            UpdateMagazineList();
         }
 
         #region Recipe操作
@@ -161,9 +161,8 @@ namespace Torrozo.Hestia.UI.ViewModel
                 MagazineRecipes.Add(_xmlFileMagazine.GetRecipe(type.Id));
             }
 
-            // An empty id selects the first recipe; a non-empty id that matches no recipe makes
-            // First throw InvalidOperationException.
-            CurrentNodeSelection = id == "" ? MagazineRecipes[0] : MagazineRecipes.First(x => x.Name == id);
+            // An empty id, or one that matches no recipe, selects the first recipe.
+            CurrentNodeSelection = id == "" ? MagazineRecipes[0] : MagazineRecipes.FirstOrDefault(x => x.Name == id) ?? MagazineRecipes[0];
         }
 
         #endregion

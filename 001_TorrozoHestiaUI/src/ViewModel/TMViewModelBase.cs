@@ -129,10 +129,10 @@ namespace Torrozo.Hestia.UI.ViewModel
             }
             if (Recipes.Count > 0)
             {
-                // First throws if the name is not in the freshly loaded list, unlike the
-                // carrier-type path which falls back to the first entry.
+                // A name not in the freshly loaded list falls back to the first entry, as the
+                // carrier-type path does.
                 RecipeSelection = string.IsNullOrEmpty(name) ? Recipes[0] :
-                    Recipes.First(x => x == name);
+                    Recipes.FirstOrDefault(x => x == name) ?? Recipes[0];
             }
         }
         public void UpdateCurrentRecipe(string name)

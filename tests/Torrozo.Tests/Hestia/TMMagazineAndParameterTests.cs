@@ -44,8 +44,14 @@ namespace Torrozo.Tests.Hestia
 
             Assert.Equal(new[] { "Wafer 8 inch", "Wafer 6 Copy" }, vm.MagazineRecipes.Select(r => r.DisplayName));
             Assert.Same(vm.MagazineRecipes[0], vm.CurrentNodeSelection);
+            Assert.Same(vm.CurrentNodeSelection, vm.NodeSetPoint);
             Assert.Equal(25, vm.MagazineRecipes[1].Slot);
             Assert.Equal("12.5", vm.MagazineRecipes[1].Items["PushBarInPosition"]);
+
+            // The selected recipe is gone on the RT: the refresh selects the first one left.
+            _rt.Server.State.MagazineXml = OneRecipe;
+            vm.UpdateMagazineList();
+            Assert.Equal("Wafer 6", vm.CurrentNodeSelection.DisplayName);
         }
 
         [Fact]
@@ -85,6 +91,17 @@ namespace Torrozo.Tests.Hestia
             vm.SetParameterConfigCommand.Execute("ConfigSetPoint.Tm.Speed");
 
             Assert.Equal(42.0, _rt.Server.State.Config["Tm_Speed"]);
+        }
+
+        [Fact]
+        public void ConfigRefreshFallsBackToTheFirstRecipeWhenTheSelectedOneIsGone()
+        {
+            var vm = new TMParameterConfigViewModel();
+            vm.RecipeSelection = "Gone";
+
+            vm.UpdateConfig();
+
+            Assert.Equal(vm.Recipes[0], vm.RecipeSelection);
         }
     }
 }
