@@ -60,7 +60,8 @@ namespace Torrozo.Hestia.UI.Views
 
         /// <summary>
         /// Marks the power entry red when it cannot be parsed or lies outside zero to ScalePower
-        /// inclusive; with a scale of 500, "500" stays black and "-1" or "500.1" turns red.
+        /// inclusive; with a scale of 500, "500" stays black and "-1" or "500.1" turns red. Before
+        /// any RF data has arrived the scale is unknown and every entry is red.
         /// </summary>
         private void InputTextBoxPower_TextChanged(object sender, TextChangedEventArgs e)
         {
@@ -68,7 +69,7 @@ namespace Torrozo.Hestia.UI.Views
             bool pass = true;
             if (!Double.TryParse((sender as TextBox).Text, out result))
                 pass = false;
-            else if (result < 0 || result > _vm.Rf.ScalePower)
+            else if (_vm.Rf == null || result < 0 || result > _vm.Rf.ScalePower)
                 pass = false;
 
             (sender as TextBox).Foreground = pass ? Brushes.Black : Brushes.Red;

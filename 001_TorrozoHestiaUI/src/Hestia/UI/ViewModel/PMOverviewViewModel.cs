@@ -1046,6 +1046,16 @@ namespace Hestia.UI.ViewModel
         }
 
         /// <summary>
+        /// The number in a set point box. Text that is no number, such as "1-2", reads as NaN,
+        /// which the checks refuse.
+        /// </summary>
+        static double ToSetPoint(string text)
+        {
+            double value;
+            return double.TryParse(text, out value) ? value : double.NaN;
+        }
+
+        /// <summary>
         /// Acts as a toggle. While gas is flowing it aborts. When the flow is already ready it
         /// starts flowing. Otherwise it validates and pushes the operator's setpoints.
         /// </summary>
@@ -1076,14 +1086,14 @@ namespace Hestia.UI.ViewModel
                         return;
                     }
 
-                    double pressureFeedback = string.IsNullOrEmpty(ThrottleValvePressureSetPoint) ? 0 : Convert.ToDouble(ThrottleValvePressureSetPoint);
-                    double positionFeedback = string.IsNullOrEmpty(ThrottleValvePositionSetPoint) ? 0 : Convert.ToDouble(ThrottleValvePositionSetPoint);
+                    double pressureFeedback = string.IsNullOrEmpty(ThrottleValvePressureSetPoint) ? 0 : ToSetPoint(ThrottleValvePressureSetPoint);
+                    double positionFeedback = string.IsNullOrEmpty(ThrottleValvePositionSetPoint) ? 0 : ToSetPoint(ThrottleValvePositionSetPoint);
                     if (towardMode == PressureCtrlMode.PRESSURE_MODE)
                     {
                         // In pressure mode the pressure setpoint must be within 0 to 756000
                         // inclusive. In position mode the position must be within 0 to 100
                         // inclusive.
-                        if (string.IsNullOrEmpty(ThrottleValvePressureSetPoint) ||
+                        if (string.IsNullOrEmpty(ThrottleValvePressureSetPoint) || double.IsNaN(pressureFeedback) ||
                             pressureFeedback < 0 || pressureFeedback > 756000)
                         {
                             MessageBox.Show(string.Format(Resources.OverviewViewModel_DoGasFlow_Pressure0IsNotValidShouldBeIn0And756000,ThrottleValvePressureSetPoint));
@@ -1092,7 +1102,7 @@ namespace Hestia.UI.ViewModel
                     }
                     else if (towardMode == PressureCtrlMode.POSITION_MODE)
                     {
-                        if (string.IsNullOrEmpty(ThrottleValvePositionSetPoint) ||
+                        if (string.IsNullOrEmpty(ThrottleValvePositionSetPoint) || double.IsNaN(positionFeedback) ||
                             positionFeedback < 0 || positionFeedback > 100)
                         {
                             MessageBox.Show(string.Format(Resources.OverviewViewModel_DoGasFlow_Position0IsNotValidShouldBeIn0And100, ThrottleValvePositionSetPoint));
@@ -1103,17 +1113,17 @@ namespace Hestia.UI.ViewModel
 
                 var parameter = new object[]
                 {
-                    Convert.ToDouble(string.IsNullOrEmpty(Mfc1SetPoint) ? "0.0" : Mfc1SetPoint),
-                    Convert.ToDouble(string.IsNullOrEmpty(Mfc2SetPoint) ? "0.0" : Mfc2SetPoint),
-                    Convert.ToDouble(string.IsNullOrEmpty(Mfc3SetPoint) ? "0.0" : Mfc3SetPoint),
-                    Convert.ToDouble(string.IsNullOrEmpty(Mfc4SetPoint) ? "0.0" : Mfc4SetPoint),
-                    Convert.ToDouble(string.IsNullOrEmpty(Mfc5SetPoint) ? "0.0" : Mfc5SetPoint)
+                    ToSetPoint(string.IsNullOrEmpty(Mfc1SetPoint) ? "0.0" : Mfc1SetPoint),
+                    ToSetPoint(string.IsNullOrEmpty(Mfc2SetPoint) ? "0.0" : Mfc2SetPoint),
+                    ToSetPoint(string.IsNullOrEmpty(Mfc3SetPoint) ? "0.0" : Mfc3SetPoint),
+                    ToSetPoint(string.IsNullOrEmpty(Mfc4SetPoint) ? "0.0" : Mfc4SetPoint),
+                    ToSetPoint(string.IsNullOrEmpty(Mfc5SetPoint) ? "0.0" : Mfc5SetPoint)
                 };
 
                 // Refuses to send a flow command when every setpoint is zero or blank, so at least
-                // one gas line must carry a positive flow. Blank setpoints count as 0.0 and cannot
-                // satisfy this check on their own.
-                if (!Array.Exists(parameter, x => (double)x > 0))
+                // one gas line must carry a positive flow, or when any setpoint is no number. Blank
+                // setpoints count as 0.0 and cannot satisfy this check on their own.
+                if (!Array.Exists(parameter, x => (double)x > 0) || Array.Exists(parameter, x => double.IsNaN((double)x)))
                 {
                     MessageBox.Show(string.Format(Resources.OverviewViewModel_DoGasFlow_SetFlowValueBeforeFlowingGas));
                     return;
@@ -1144,23 +1154,23 @@ namespace Hestia.UI.ViewModel
                 var errMsgList = new List<string>();
 
                 //EndByCondition.HEAT_UP
-                double electrodeTemperatureSetPoint = string.IsNullOrEmpty(ElectrodeTemperatureSetPoint) ? 0 : Convert.ToDouble(ElectrodeTemperatureSetPoint);
+                double electrodeTemperatureSetPoint = string.IsNullOrEmpty(ElectrodeTemperatureSetPoint) ? 0 : ToSetPoint(ElectrodeTemperatureSetPoint);
 
                 // EndByCondition.TIME or EndByCondition.HEATUP
-                double rfTimeSetPoint = string.IsNullOrEmpty(RfTimeSetPoint) ? 0 : Convert.ToDouble(RfTimeSetPoint);
+                double rfTimeSetPoint = string.IsNullOrEmpty(RfTimeSetPoint) ? 0 : ToSetPoint(RfTimeSetPoint);
 
                 // RfMode.CONTINUOUS
-                double rfPowerSetPoint = string.IsNullOrEmpty(RfPowerSetPoint) ? 0 : Convert.ToDouble(RfPowerSetPoint);
+                double rfPowerSetPoint = string.IsNullOrEmpty(RfPowerSetPoint) ? 0 : ToSetPoint(RfPowerSetPoint);
 
                 // RfMode.PULSING
-                double rfFrequencySetPoint = string.IsNullOrEmpty(RfFrequencySetPoint) ? 0 : Convert.ToDouble(RfFrequencySetPoint);
-                double rfDutySetPoint = string.IsNullOrEmpty(RfDutySetPoint) ? 0 : Convert.ToDouble(RfDutySetPoint);
+                double rfFrequencySetPoint = string.IsNullOrEmpty(RfFrequencySetPoint) ? 0 : ToSetPoint(RfFrequencySetPoint);
+                double rfDutySetPoint = string.IsNullOrEmpty(RfDutySetPoint) ? 0 : ToSetPoint(RfDutySetPoint);
 
                 // C1/C2
-                double rfMatchPositionC1SetPoint = string.IsNullOrEmpty(RfMatchPositionC1SetPoint) ? 0 : Convert.ToDouble(RfMatchPositionC1SetPoint);
-                double rfMatchPositionC2SetPoint = string.IsNullOrEmpty(RfMatchPositionC2SetPoint) ? 0 : Convert.ToDouble(RfMatchPositionC2SetPoint);
+                double rfMatchPositionC1SetPoint = string.IsNullOrEmpty(RfMatchPositionC1SetPoint) ? 0 : ToSetPoint(RfMatchPositionC1SetPoint);
+                double rfMatchPositionC2SetPoint = string.IsNullOrEmpty(RfMatchPositionC2SetPoint) ? 0 : ToSetPoint(RfMatchPositionC2SetPoint);
 
-                double criticalElectrodeTemperature = string.IsNullOrEmpty(ManualProcessElectrodeCriticalTemperatureSetPoint) ? 0 : Convert.ToDouble(ManualProcessElectrodeCriticalTemperatureSetPoint);
+                double criticalElectrodeTemperature = string.IsNullOrEmpty(ManualProcessElectrodeCriticalTemperatureSetPoint) ? 0 : ToSetPoint(ManualProcessElectrodeCriticalTemperatureSetPoint);
 
                 // An unrecognised mode is reported as an error, so the CONTINUOUS default is never
                 // sent because of a bad entry.
@@ -1186,7 +1196,7 @@ namespace Hestia.UI.ViewModel
                 }
 
                 // 工艺时加热盘温度不能大于参数设置栏中设置的值
-                if (string.IsNullOrEmpty(ManualProcessElectrodeCriticalTemperatureSetPoint) ||
+                if (string.IsNullOrEmpty(ManualProcessElectrodeCriticalTemperatureSetPoint) || double.IsNaN(criticalElectrodeTemperature) ||
                     criticalElectrodeTemperature<=0 || criticalElectrodeTemperature> SCLocal.ProcessConfig.ElectrodeTemperatureCriticalDefault)
                 {
                     errMsgList.Add(string.Format("E. critical temperature setpoint {0} is not valid, should be in ({1},{2})", ManualProcessElectrodeCriticalTemperatureSetPoint, 0, SCLocal.ProcessConfig.ElectrodeTemperatureCriticalDefault));
@@ -1195,7 +1205,7 @@ namespace Hestia.UI.ViewModel
                 // 启用如下条件时电极设定温度才有效
                 if (endCondition == EndByCondition.HEAT_UP)
                 {
-                    if (string.IsNullOrEmpty(ElectrodeTemperatureSetPoint) || 
+                    if (string.IsNullOrEmpty(ElectrodeTemperatureSetPoint) || double.IsNaN(electrodeTemperatureSetPoint) ||
                         electrodeTemperatureSetPoint <= 0)
                     {
                         errMsgList.Add(string.Format("Electrode temperature setpoint is not valid"));
@@ -1203,31 +1213,32 @@ namespace Hestia.UI.ViewModel
                 }
 
                 // The RF on-time is required and must be greater than zero in every end condition.
-                if (string.IsNullOrEmpty(RfTimeSetPoint) ||
+                if (string.IsNullOrEmpty(RfTimeSetPoint) || double.IsNaN(rfTimeSetPoint) ||
                     rfTimeSetPoint <= 0)
                 {
                     errMsgList.Add(string.Format(Resources.OverviewViewModel_DoRfPower_RFPowerOnTime0NotValid, RfTimeSetPoint));
                 }
 
-                if (string.IsNullOrEmpty(RfPowerSetPoint) ||
+                // Before any RF data has arrived the scale power is unknown, so no power is valid.
+                if (string.IsNullOrEmpty(RfPowerSetPoint) || double.IsNaN(rfPowerSetPoint) ||
                     rfPowerSetPoint < 0 ||
-                    rfPowerSetPoint > Rf.ScalePower)
+                    Rf == null || rfPowerSetPoint > Rf.ScalePower)
                 {
-                    errMsgList.Add(string.Format(Resources.OverviewViewModel_DoRfPower_Power0IsNotValidShouldBeIn0And1, RfPowerSetPoint, Rf.ScalePower));
+                    errMsgList.Add(string.Format(Resources.OverviewViewModel_DoRfPower_Power0IsNotValidShouldBeIn0And1, RfPowerSetPoint, Rf == null ? 0 : Rf.ScalePower));
                 }
 
                 // C1 and C2 are range-checked to 0 to 100 when position entry is enabled and the
                 // device match mode is 0.
-                if (SCLocal.RfConfig.EnableC1C2Position && Rf.MatchMode == 0)
+                if (SCLocal.RfConfig.EnableC1C2Position && Rf != null && Rf.MatchMode == 0)
                 {
-                    if(string.IsNullOrEmpty(RfMatchPositionC1SetPoint) ||
+                    if(string.IsNullOrEmpty(RfMatchPositionC1SetPoint) || double.IsNaN(rfMatchPositionC1SetPoint) ||
                         rfMatchPositionC1SetPoint < 0 ||
                         rfMatchPositionC1SetPoint > 100)
                     {
                         errMsgList.Add(string.Format(Resources.OverviewViewModel_DoRfPower_RFMatchPositionC1Value0IsNotValueShouldBeIn0100, RfMatchPositionC1SetPoint));
                     }
 
-                    if (string.IsNullOrEmpty(RfMatchPositionC2SetPoint) ||
+                    if (string.IsNullOrEmpty(RfMatchPositionC2SetPoint) || double.IsNaN(rfMatchPositionC2SetPoint) ||
                         rfMatchPositionC2SetPoint < 0 ||
                         rfMatchPositionC2SetPoint > 100)
                     {
@@ -1237,30 +1248,30 @@ namespace Hestia.UI.ViewModel
 
                 if (rfMode == RfMode.PULSING)
                 {
-                    if (string.IsNullOrEmpty(RfFrequencySetPoint) ||
+                    if (string.IsNullOrEmpty(RfFrequencySetPoint) || double.IsNaN(rfFrequencySetPoint) ||
                         rfFrequencySetPoint < 0 ||
                         rfFrequencySetPoint > 1000)
                     {
                         errMsgList.Add(string.Format(Resources.OverviewViewModel_DoRfPower_Frequency0IsNotValidShouldBeIn0And1000, RfFrequencySetPoint));
                     }
 
-                    if (string.IsNullOrEmpty(RfDutySetPoint) ||
+                    if (string.IsNullOrEmpty(RfDutySetPoint) || double.IsNaN(rfDutySetPoint) ||
                         rfDutySetPoint < 0 || rfDutySetPoint > 100)
                     {
                         errMsgList.Add(string.Format(Resources.OverviewViewModel_DoRfPower_Duty0IsNotValidShouldBeIn0And100, RfDutySetPoint));
                     }
                 }
 
-                if (SCLocal.RfConfig.EnableC1C2Position && matchMode == RfMatchModeProcess.HOLD)
+                if (SCLocal.RfConfig.EnableC1C2Position && matchMode == RfMatchModeProcess.PRESET)
                 {
-                    if (string.IsNullOrEmpty(RfMatchPositionC1SetPoint) ||
+                    if (string.IsNullOrEmpty(RfMatchPositionC1SetPoint) || double.IsNaN(rfMatchPositionC1SetPoint) ||
                         rfMatchPositionC1SetPoint < 0 ||
                         rfMatchPositionC1SetPoint > 100)
                     {
                         errMsgList.Add("射频适配位置C1设定值" + RfMatchPositionC1SetPoint + "无效");
                     }
 
-                    if (string.IsNullOrEmpty(RfMatchPositionC2SetPoint) ||
+                    if (string.IsNullOrEmpty(RfMatchPositionC2SetPoint) || double.IsNaN(rfMatchPositionC2SetPoint) ||
                         rfMatchPositionC2SetPoint < 0 ||
                         rfMatchPositionC2SetPoint > 100)
                     {
@@ -1346,17 +1357,17 @@ namespace Hestia.UI.ViewModel
             }
             else
             {
-                double basePressureSetPoint = string.IsNullOrEmpty(BasePressureSetPoint) ? 0 : Convert.ToDouble(BasePressureSetPoint);
+                double basePressureSetPoint = string.IsNullOrEmpty(BasePressureSetPoint) ? 0 : ToSetPoint(BasePressureSetPoint);
                 // Both bounds are exclusive. The base pressure must be above 0.01 and below 1000,
                 // and the pump time limit must be above 0.01 and below 1200.
-                if (basePressureSetPoint <= 1e-2 || basePressureSetPoint >= 1000)
+                if (double.IsNaN(basePressureSetPoint) || basePressureSetPoint <= 1e-2 || basePressureSetPoint >= 1000)
                 {
                     MessageBox.Show(string.Format(Resources.OverviewViewModel_DoPump_BasePressure0IsNotValidShouldBeIn0And1000, basePressureSetPoint));
                     return;
                 }
 
-                double pumpLimitSetPoint = string.IsNullOrEmpty(PumpLimitSetPoint) ? 0 : Convert.ToDouble(PumpLimitSetPoint);
-                if (pumpLimitSetPoint <= 1e-2 || pumpLimitSetPoint >= 1200)
+                double pumpLimitSetPoint = string.IsNullOrEmpty(PumpLimitSetPoint) ? 0 : ToSetPoint(PumpLimitSetPoint);
+                if (double.IsNaN(pumpLimitSetPoint) || pumpLimitSetPoint <= 1e-2 || pumpLimitSetPoint >= 1200)
                 {
                     MessageBox.Show(string.Format(Resources.OverviewViewModel_DoPump_PumpLimitPressure0IsNotValidShouldBeIn0And1000, pumpLimitSetPoint));
                     return;
