@@ -12,18 +12,18 @@ namespace RtController
     {
         /// <summary>
         /// The job state is kept as the int of its ATMJobState, as the job screen reads it: auto
-        /// leaves it Idle, where the screen offers Manual and Start, and manual leaves it Auto, where
-        /// it offers Auto.
+        /// leaves it Auto, where the screen offers Manual, and manual leaves it Idle, where it
+        /// offers Auto and Start.
         /// </summary>
         public void JobAuto(object[] args)
         {
-            SetSystemData("System.JobState", (int)ATMJobState.Idle);
+            SetSystemData("System.JobState", (int)ATMJobState.Auto);
             SetSystemData("System.IsAutoMode", true);
         }
 
         public void JobManual(object[] args)
         {
-            SetSystemData("System.JobState", (int)ATMJobState.Auto);
+            SetSystemData("System.JobState", (int)ATMJobState.Idle);
             SetSystemData("System.IsAutoMode", false);
         }
 

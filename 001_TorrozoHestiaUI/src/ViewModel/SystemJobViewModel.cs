@@ -1281,11 +1281,11 @@ namespace Torrozo.Hestia.UI.ViewModel
 
         private void JobAuto(object param) => Singleton<UiApplication>.Instance.WCF.InvokeService_DoOperation(RtOperation.JobAuto.ToString());
         
-        private bool EnableJobAuto(object param) => JobStateValue == (int) ATMJobState.Auto;
+        private bool EnableJobAuto(object param) => JobStateValue == (int) ATMJobState.Idle;
         
         private void JobManual(object param) => Singleton<UiApplication>.Instance.WCF.InvokeService_DoOperation(RtOperation.JobManual.ToString());
         
-        private bool EnableJobManual(object param) => JobStateValue == (int) ATMJobState.Idle;
+        private bool EnableJobManual(object param) => JobStateValue == (int) ATMJobState.Auto;
         
         private void JobStart(object param) => Singleton<UiApplication>.Instance.WCF.InvokeService_DoOperation(RtOperation.JobStart.ToString());
         
@@ -1294,8 +1294,8 @@ namespace Torrozo.Hestia.UI.ViewModel
         private void JobStop(object param) => Singleton<UiApplication>.Instance.WCF.InvokeService_DoOperation(RtOperation.JobStop.ToString());
 
         /// <summary>
-        /// Stop and abort are offered only while a job is running. Start and manual are offered
-        /// only while it is idle.
+        /// Stop and abort are offered only while a job is running. Start and auto are offered only
+        /// while it is idle, manual only while it is in auto.
         /// </summary>
         private bool EnableJobStop(object param) => JobStateValue == (int) ATMJobState.Running;
 
