@@ -65,15 +65,21 @@ namespace Torrozo.Core.WCF
             }
         }
 
-        private void Close()
+        /// <summary>
+        /// Drops the channel; the next call makes a new one.
+        /// </summary>
+        public void Close()
         {
-            var channel = _channel as ICommunicationObject;
-            _channel = null;
-            if (channel != null)
-                channel.Abort();
-            if (_factory != null)
-                _factory.Abort();
-            _factory = null;
+            lock (_locker)
+            {
+                var channel = _channel as ICommunicationObject;
+                _channel = null;
+                if (channel != null)
+                    channel.Abort();
+                if (_factory != null)
+                    _factory.Abort();
+                _factory = null;
+            }
         }
     }
 }

@@ -127,9 +127,10 @@ namespace Torrozo.Hestia.UI.ViewModel
                     }
                 }
             }
-            // Unlike the hardware screen, this re-polls after sending so the feedback shows the
-            // applied values.
-            UpdateConfig();
+            // Unlike the hardware screen, this re-polls the feedback after sending so it shows the
+            // applied values; the set points keep the edits not sent yet.
+            ConfigFeedback.Update(Singleton<UiApplication>.Instance.WCF.Query.PollConfig(ConfigFeedback.GetKeys()));
+            InvokeAllPropertyChanged();
         }
 
         private void SaveAsConfig(object param)

@@ -791,16 +791,17 @@ namespace Torrozo.Hestia.UI.Views
             if (dlg.ShowDialog() != true)
                 return;
             string fileName = dlg.FileName;
-            string xmlRecipeData = _viewModel.LoadRecipe(recipeName);
-
-            XmlDocument doc = new XmlDocument();
-            doc.LoadXml(_viewModel.RecipeFormat);
 
             //Use a Task to write Excel in a separate thread to avoid UI dead lock in main thread
             Task.Factory.StartNew(() =>
             {
                 try
                 {
+                    string xmlRecipeData = _viewModel.LoadRecipe(recipeName);
+
+                    XmlDocument doc = new XmlDocument();
+                    doc.LoadXml(_viewModel.RecipeFormat);
+
                     // An existing file at the chosen path is removed first, so the workbook is
                     // written in place of it rather than combined with it.
                     if (File.Exists(fileName))

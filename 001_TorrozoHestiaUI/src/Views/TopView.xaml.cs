@@ -21,6 +21,7 @@ namespace Torrozo.Hestia.UI.Views
     public partial class TopView : UserControl, ITopView
     {
         Core.UI.Control.MessageControl _balloonControl;
+        TaskbarIcon _notify;
 
         private TopViewModel _vm;
         public TopView()
@@ -30,6 +31,7 @@ namespace Torrozo.Hestia.UI.Views
             DataContext = _vm;
 
             _balloonControl = new Core.UI.Control.MessageControl();
+            _notify = new TaskbarIcon();
             Loaded += TopView_Loaded;
             signalTower.BuzzingWarningConfigCallback = () =>
             {
@@ -38,11 +40,12 @@ namespace Torrozo.Hestia.UI.Views
         }
 
         /// <summary>
-        /// The timer starts and the event subscription is made on Loaded; a second Loaded
-        /// subscribes again and each event is then handled twice.
+        /// The timer starts and the event subscription is made on the first Loaded only, so each
+        /// event is handled once however often the view is loaded again.
         /// </summary>
         void TopView_Loaded(object sender, RoutedEventArgs e)
         {
+            Loaded -= TopView_Loaded;
             (DataContext as Core.UI.MVVM.TimerViewModelBase).Start();
             Singleton<UiApplication>.Instance.EV.OnEvent += EV_OnEvent;
         }
@@ -89,14 +92,13 @@ namespace Torrozo.Hestia.UI.Views
         }
 
         /// <summary>
-        /// Makes a new TaskbarIcon on every call to show the balloon; time is the display duration
-        /// in milliseconds.
+        /// Shows the balloon from the view's one TaskbarIcon; time is the display duration in
+        /// milliseconds.
         /// </summary>
         private void ShowNotifyIcon(int time)
         {
 
-            TaskbarIcon notify = new TaskbarIcon();
-            notify.ShowCustomBalloon(_balloonControl, PopupAnimation.Slide, time);
+            _notify.ShowCustomBalloon(_balloonControl, PopupAnimation.Slide, time);
         }
 
         /// <summary>

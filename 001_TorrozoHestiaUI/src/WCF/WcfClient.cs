@@ -59,10 +59,19 @@ namespace Torrozo.Hestia.UI.Wcf
             UiApplication.Instance.EV.Event(obj);
         }
 
+        /// <summary>
+        /// The periodic job stops first, so no tick registers again after UnRegister; then every
+        /// channel is closed.
+        /// </summary>
         public void Terminate()
         {
-            this._event.UnRegister(_guid);
             this._runJob.Stop();
+            this._event.UnRegister(_guid);
+            this._event.Close();
+            this._invoke.Close();
+            this._recipe.Close();
+            this._query.Close();
+            this._account.Close();
         }
 
         public void Register()
@@ -104,7 +113,7 @@ namespace Torrozo.Hestia.UI.Wcf
                     parms += "(";
                     foreach (var arg in args)
                     {
-                        parms += arg.ToString()+",";
+                        parms += arg+",";
                     }
                     parms += ")";
                 }

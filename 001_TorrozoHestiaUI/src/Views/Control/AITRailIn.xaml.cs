@@ -188,7 +188,9 @@ namespace Torrozo.Hestia.UI.Views.Control
             }
             else
             {
-                // Also reached for hidden elements and small moves of 5 units or less.
+                // Also reached for hidden elements and small moves of 5 units or less. An earlier
+                // animation still holds its end value, so it is removed for the new one to show.
+                element.BeginAnimation(Canvas.LeftProperty, null);
                 Canvas.SetLeft(element, location.X);
             }
 
@@ -203,6 +205,7 @@ namespace Torrozo.Hestia.UI.Views.Control
             }
             else
             {
+                element.BeginAnimation(Canvas.TopProperty, null);
                 Canvas.SetTop(element, location.Y);
             }
         }
