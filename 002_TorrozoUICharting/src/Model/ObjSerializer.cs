@@ -80,6 +80,10 @@ namespace Torrozo.UI.Charting.Model
             catch (Exception exc)
             {
                 CONTEXT.WriteLog(exc);
+                // A file that fails to load gives no data source, rather than one without its
+                // archive.
+                if (_archieved == null)
+                    throw;
             }
         }
 

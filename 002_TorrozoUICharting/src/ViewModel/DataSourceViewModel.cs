@@ -40,7 +40,14 @@ namespace Torrozo.UI.Charting.ViewModel
                    if (result.HasValue && result.Value)
                    {
                        string filename = dialog.FileName;
-                       CommonViewModel.AddDataSource(new ArchievedFileDataSource(filename));
+                       try
+                       {
+                           CommonViewModel.AddDataSource(new ArchievedFileDataSource(filename));
+                       }
+                       catch (Exception ex)
+                       {
+                           MessageBox.Show(string.Format("添加数据源{0}出错\n\n{1}", filename, ex.Message), "警告", MessageBoxButton.OK, MessageBoxImage.Warning);
+                       }
                    }
                });
 

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
+using DataAnalysisControl.Core;
 using Torrozo.DataAnalysis.Core;
 using Torrozo.UI.Charting.Model;
 using Torrozo.UI.Charting.ViewModel;
@@ -151,6 +153,17 @@ namespace Torrozo.Tests.Charting
                 Assert.Equal(expected.Select(i => i.RawData), loaded.Select(i => i.RawData));
                 Assert.Equal(new[] { 4f }, last.RawData);
             }
+        }
+
+        [Fact]
+        public void FileThatIsNoArchiveGivesNoSource()
+        {
+            CONTEXT.SetContext(new TestChartingContext());
+            string file = Path.Combine(Path.GetTempPath(), "torrozo_test_broken.arch");
+            File.WriteAllText(file, "no archive");
+
+            Assert.Throws<SerializationException>(() => new ArchievedFileDataSource(file));
+            File.Delete(file);
         }
 
         private static void AddRun(ChartingDatabase db, string guid, string chamber, DateTime begin)
