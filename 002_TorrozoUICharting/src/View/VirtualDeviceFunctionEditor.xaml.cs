@@ -166,16 +166,13 @@ return value;";
                 }
                 this._parentWindow.UpdateTreeView(CommonViewModel.Instance.CurrentSelectedDataSourceName);
                 MessageBox.Show("保存成功！", "公式编辑", MessageBoxButton.OK, MessageBoxImage.Information, MessageBoxResult.OK);
+                // The window closes only after a save; after the empty-name and empty-formula
+                // messages and after a failed save it stays open, with the formula as typed.
+                this.Close();
             }
             catch (Exception ex)
             {
                 MessageBox.Show("公式保存失败\n\n" + ex.Message, "公式编辑", MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.OK);
-            }
-            finally
-            {
-                // The window closes in every case, including after the empty-name and
-                // empty-formula messages and after a failed save.
-                this.Close();
             }
         }
 
