@@ -243,9 +243,8 @@ namespace Torrozo.UI.Charting.ViewModel
                 dataSource.Datas = new Dictionary<string, DataItem>();
                 foreach (string dataname in dbDataNames)
                 {
-                    // Duplicate channel names from the database are added only once. The time path
-                    // below adds them without this check, so a duplicate there makes
-                    // Dictionary.Add throw.
+                    // Duplicate channel names from the database are added only once, here and on
+                    // the time path below.
                     if (!dataSource.Datas.ContainsKey(dataname))
                         dataSource.Datas.Add(dataname, new DataItem()
                                                       {
@@ -320,12 +319,13 @@ namespace Torrozo.UI.Charting.ViewModel
             dataSource.ChamberName = chamber;
             dataSource.Datas = new Dictionary<string, DataItem>();
             foreach (string name in dbDataNames)
-                dataSource.Datas.Add(name, new DataItem()
-                                            {
-                                                DataName = name,
-                                                RawData = new List<float>(),
-                                                TimeStamp = new List<DateTime>()
-                                            });
+                if (!dataSource.Datas.ContainsKey(name))
+                    dataSource.Datas.Add(name, new DataItem()
+                                                {
+                                                    DataName = name,
+                                                    RawData = new List<float>(),
+                                                    TimeStamp = new List<DateTime>()
+                                                });
             dataSource.VirtualDeviceTable = dbVirtualDeviceTable;
             dataSource.Description = "";
             dataSource.EndTime = dt_et;
