@@ -120,13 +120,14 @@ namespace Torrozo.UI.Charting.ViewModel
         public static void ExecuteNonQuery(string cmdText)
         {
             string reason;
-            // The null check sits outside the lock; CreateConnection takes the lock itself, so it
-            // must not be called while the lock is already held here.
-            if (_conn == null && !CreateConnection(out reason))
-                return;
-
             lock (_dbLocker)
             {
+                // The null check sits inside the lock, so no other thread's failed reconnect can
+                // leave _conn null after it; CreateConnection takes the same lock, which is
+                // re-entrant.
+                if (_conn == null && !CreateConnection(out reason))
+                    return;
+
                 // A connection that was dropped is reopened before use.
                 if (_conn.State != ConnectionState.Open)
                     _conn.Open();
@@ -149,12 +150,13 @@ namespace Torrozo.UI.Charting.ViewModel
             DeviceTimer sw = new DeviceTimer();
             sw.Start(0);
             string reason;
-            if (_conn == null && !CreateConnection(out reason))
-                return null;
-
             DataSet ds = new DataSet();
             lock (_dbLocker)
             {
+                // Checked under the lock, as in ExecuteNonQuery.
+                if (_conn == null && !CreateConnection(out reason))
+                    return null;
+
                 using (NpgsqlCommand sqlCmd = new NpgsqlCommand())
                 {
                     try
