@@ -8,5 +8,14 @@ namespace Abt.Controls.SciChart
     /// </summary>
     public class VisibleRangeChangedEventArgs : EventArgs
     {
+        public VisibleRangeChangedEventArgs(IRange oldVisibleRange)
+        {
+            OldVisibleRange = oldVisibleRange;
+        }
+
+        /// <summary>
+        /// The range the axis showed before the change.
+        /// </summary>
+        public IRange OldVisibleRange { get; private set; }
     }
 }

@@ -25,8 +25,8 @@ namespace Torrozo.UI.Charting.View
         #endregion
         PlotViewModel _viewModel;
         /// <summary>
-        /// Each entry holds the X min, X max, Y min, Y max and the time it was last touched. Undo
-        /// pops from the end.
+        /// Each entry holds the X min, X max, Y min, Y max of the view before a change and the time
+        /// it was last touched. Undo pops from the end.
         /// </summary>
         List<Tuple<IComparable, IComparable, IComparable, IComparable, DateTime>> _rangeHistory = new List<Tuple<IComparable, IComparable, IComparable, IComparable, DateTime>>();
 
@@ -75,8 +75,12 @@ namespace Torrozo.UI.Charting.View
                         // never holds more than 101 entries.
                         if (_rangeHistory.Count > 100)
                             _rangeHistory.RemoveAt(0);
-                        _rangeHistory.Add(new Tuple<IComparable, IComparable, IComparable, IComparable, DateTime>(sciChart.XAxis.VisibleRange.Min, sciChart.XAxis.VisibleRange.Max,
-                                sciChart.YAxis.VisibleRange.Min, sciChart.YAxis.VisibleRange.Max, DateTime.Now));
+                        // The changed axis gives its range before the change, the other axis its
+                        // range as it stands, so undo goes back to the view before the change.
+                        IRange x = sender == sciChart.XAxis ? e.OldVisibleRange : sciChart.XAxis.VisibleRange;
+                        IRange y = sender == sciChart.YAxis ? e.OldVisibleRange : sciChart.YAxis.VisibleRange;
+                        _rangeHistory.Add(new Tuple<IComparable, IComparable, IComparable, IComparable, DateTime>(x.Min, x.Max,
+                                y.Min, y.Max, DateTime.Now));
                         Debug.Write("#");
                     }
                 }

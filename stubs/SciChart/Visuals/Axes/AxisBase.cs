@@ -11,7 +11,7 @@ namespace Abt.Controls.SciChart.Visuals.Axes
     public abstract class AxisBase : Control, IAxis
     {
         public static readonly DependencyProperty VisibleRangeProperty = DependencyProperty.Register("VisibleRange", typeof(IRange), typeof(AxisBase),
-            new PropertyMetadata(null, (d, e) => ((AxisBase)d).OnVisibleRangeChanged()));
+            new PropertyMetadata(null, (d, e) => ((AxisBase)d).OnVisibleRangeChanged((IRange)e.OldValue)));
         public static readonly DependencyProperty AutoRangeProperty = DependencyProperty.Register("AutoRange", typeof(AutoRange), typeof(AxisBase), new PropertyMetadata(AutoRange.Once));
 
         public IRange VisibleRange
@@ -33,11 +33,11 @@ namespace Abt.Controls.SciChart.Visuals.Axes
             InvalidateVisual();
         }
 
-        private void OnVisibleRangeChanged()
+        private void OnVisibleRangeChanged(IRange oldRange)
         {
             EventHandler<VisibleRangeChangedEventArgs> handler = VisibleRangeChanged;
             if (handler != null)
-                handler(this, new VisibleRangeChangedEventArgs());
+                handler(this, new VisibleRangeChangedEventArgs(oldRange));
         }
     }
 }
