@@ -33,6 +33,10 @@ namespace Torrozo.UI.Charting.ViewModel
         /// it is not volatile, so the loop may see a change late.
         /// </summary>
         private bool _isAlive = false;
+        /// <summary>
+        /// Counts the starts; a fetch loop ends once another one has started.
+        /// </summary>
+        private int _runCount = 0;
 
         /// <summary>
         /// Filled by the public command methods from any thread under _cmdQLocker and drained only
@@ -111,7 +115,8 @@ namespace Torrozo.UI.Charting.ViewModel
             if (_isAlive) return;
 
             _isAlive = true;
-            Task.Factory.StartNew(TaskRun);
+            int run = ++_runCount;
+            Task.Factory.StartNew(() => TaskRun(run));
             _dispatcherTimer.Start();
         }
 
@@ -497,13 +502,16 @@ namespace Torrozo.UI.Charting.ViewModel
         /// <summary>
         /// 运行Task，从数据源中获得数据
         /// </summary>
-        private void TaskRun()
+        private void TaskRun(int run)
         {
             while (_isAlive)
             {
                 // Each pass waits 100 ms. Lines that are up to date are skipped through
                 // NextQueryTime, set on the UI thread.
                 Thread.Sleep(100);
+                // A loop started after this one (a Stop and a Start within the wait) takes over.
+                if (run != _runCount)
+                    break;
                 try
                 {
                     List<Tuple<string, DataItem, DateTime>> data = new List<Tuple<string, DataItem, DateTime>>();
