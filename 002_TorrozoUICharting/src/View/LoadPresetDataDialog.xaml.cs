@@ -54,17 +54,18 @@ namespace Torrozo.UI.Charting.View
                 {
                     //copy模板文件
                     Assembly assembly = this.GetType().Assembly;
-                    Stream stream = assembly.GetManifestResourceStream("DataAnalysisControl.Charting.View.ChartingPresetSetting.xml");
+                    using (Stream stream = assembly.GetManifestResourceStream("DataAnalysisControl.Charting.View.ChartingPresetSetting.xml"))
+                    {
+                        int lenght = (int)stream.Length;
+                        byte[] data = new byte[lenght];
+                        stream.Read(data, 0, lenght);
 
-                    int lenght = (int)stream.Length;
-                    byte[] data = new byte[lenght];
-                    stream.Read(data, 0, lenght);
+                        string templateContent = Encoding.UTF8.GetString(data);
+                        XmlDocument templateDoc = new XmlDocument();
+                        templateDoc.LoadXml(templateContent);
 
-                    string templateContent = Encoding.UTF8.GetString(data);
-                    XmlDocument templateDoc = new XmlDocument();
-                    templateDoc.LoadXml(templateContent);
-
-                    templateDoc.Save(path);
+                        templateDoc.Save(path);
+                    }
                 }
 
                 // Clear rather than replace, so the bound list updates in place on reload.
