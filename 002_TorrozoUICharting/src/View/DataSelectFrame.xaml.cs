@@ -88,9 +88,9 @@ namespace Torrozo.UI.Charting.View
                     }
 
                     //指定根节点
-                    XmlElement currentNode = doc.SelectSingleNode(string.Format("/Torrozo/GroupData/Item[@NodeName='{0}']", keyDisplay[0])) as XmlElement;
-                    // The XPath quotes the part with single quotes, so a key part containing an
-                    // apostrophe would break the query.
+                    // Matched by comparing the attribute, not by an XPath, so a key part may hold
+                    // an apostrophe.
+                    XmlElement currentNode = groupDataNode.ChildNodes.OfType<XmlElement>().FirstOrDefault(n => n.GetAttribute("NodeName") == keyDisplay[0]);
                     if (currentNode == null)
                     {
                         currentNode = doc.CreateElement("Item");
@@ -156,7 +156,7 @@ namespace Torrozo.UI.Charting.View
 
 
 
-            System.Xml.XmlElement curNode = node.SelectSingleNode(string.Format("Item[@NodeName='{0}']", varPath[varId])) as System.Xml.XmlElement;
+            System.Xml.XmlElement curNode = node.ChildNodes.OfType<System.Xml.XmlElement>().FirstOrDefault(n => n.Name == "Item" && n.GetAttribute("NodeName") == varPath[varId]);
             if (curNode == null)
             {
                 curNode = doc.CreateElement("Item");
