@@ -64,6 +64,8 @@ namespace Torrozo.UI.Charting.View
         /// </summary>
         void Task_Export()
         {
+            // Set while the file is being written, so an abort then removes the partial file.
+            bool writing = false;
             try
             {
                 List<DataItem> source = null;
@@ -81,6 +83,7 @@ namespace Torrozo.UI.Charting.View
                 {
                     using (StreamWriter writer = new StreamWriter(_archieveFilePath))
                     {
+                        writing = true;
                         writer.Write("Time");
                         foreach (DataItem item in source)
                         {
@@ -104,12 +107,19 @@ namespace Torrozo.UI.Charting.View
                             writer.WriteLine("");
                         }
                     }
+                    writing = false;
                     MessageBox.Show(String.Format(Resource.DataSeriesExportingAll_Task_Export_exportto, _archieveFilePath), Resource.DataSeriesExportingAll_Task_Export_data_export, MessageBoxButton.OK, MessageBoxImage.Asterisk);
                 }
                 else
                 {
                     MessageBox.Show(String.Format(Resource.DataSeriesExportingAll_Task_Export_export_error), Resource.DataSeriesExportingAll_Task_Export_data_export, MessageBoxButton.OK, MessageBoxImage.Error);
                 }
+            }
+            catch (ThreadAbortException)
+            {
+                // An abort is no failure: nothing is reported, and a partly written file goes.
+                if (writing)
+                    File.Delete(_archieveFilePath);
             }
             catch (Exception e)
             {

@@ -63,6 +63,8 @@ namespace Torrozo.UI.Charting.View
         /// </summary>
         void Task_Export()
         {
+            // Set while the file is being written, so an abort then removes the partial file.
+            bool writing = false;
             try
             {
                 IDataSource ds = _line.DataSource;
@@ -75,6 +77,7 @@ namespace Torrozo.UI.Charting.View
                 {
                     using (StreamWriter writer = new StreamWriter(_archieveFilePath))
                     {
+                        writing = true;
                         writer.Write("Time");
                         writer.Write(",");
                         writer.WriteLine(ret.DataName);
@@ -85,12 +88,19 @@ namespace Torrozo.UI.Charting.View
                             writer.WriteLine(ret.RawData[i].ToString());
                         }
                     }
+                    writing = false;
                     MessageBox.Show(String.Format(Resource.DataSeriesExportingDialog_Task_Export_export_ok, _uniqueDataId, _archieveFilePath), "DataExport", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                 }
                 else
                 {
                     MessageBox.Show(String.Format(Resource.DataSeriesExportingDialog_Task_Export_export_failed, _uniqueDataId), "DataExport", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
+            }
+            catch (ThreadAbortException)
+            {
+                // An abort is no failure: nothing is reported, and a partly written file goes.
+                if (writing)
+                    File.Delete(_archieveFilePath);
             }
             catch (Exception e)
             {
