@@ -60,8 +60,8 @@ return value;";
             {
                 this.deviceNameBox.Text = _varName;
                 // Reading runs off the UI thread, and all control updates go through the
-                // Dispatcher. If no row matches, Rows[0] throws and only a debug line is written,
-                // so the "正在读取..." text stays.
+                // Dispatcher. If no row matches or the query fails, the "正在读取..." text is
+                // cleared, so it can't be saved as the formula, and the error is shown.
                 Task.Factory.StartNew(() =>
                 {
                     try
@@ -80,7 +80,14 @@ return value;";
                         }));
                     }
                     catch (Exception ex)
-                    { System.Diagnostics.Debug.WriteLine(ex.Message); }
+                    {
+                        System.Diagnostics.Debug.WriteLine(ex.Message);
+                        this.Dispatcher.Invoke(new Action(() =>
+                        {
+                            textBox.Text = string.Empty;
+                            MessageBox.Show("公式读取失败\n\n" + ex.Message, "公式编辑", MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.OK);
+                        }));
+                    }
                 });
             }
         }
