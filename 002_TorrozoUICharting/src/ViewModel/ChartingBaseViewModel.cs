@@ -198,12 +198,17 @@ namespace Torrozo.UI.Charting.ViewModel
                             CreateConnection(out reason);
                             string error = string.Format("执行SQL：【{0}】 发生异常，重新创建数据库连接", cmdText);
                             CONTEXT.WriteLog(e, error);
+                            // Only SQL the server refuses (SQLSTATE class 42, a missing column,
+                            // say) gives an empty DataSet; any other failure (a dropped
+                            // connection, say) gives null, so callers see the query fail.
+                            if (!(e is PostgresException && (e as PostgresException).SqlState.StartsWith("42")))
+                                ds = null;
                         }
                     }
                 }
             }
-            // On error the DataSet returned is empty, not null; null is returned only when no
-            // connection can be made.
+            // On an SQL error the DataSet returned is empty, not null; null is returned when no
+            // connection can be made or the query fails otherwise.
             return ds;
         }
 
