@@ -137,11 +137,12 @@ namespace Torrozo.UI.Charting.ViewModel
                     }
                 }
 
-                // Seconds are dropped here, so the default end of 23:59:59 is queried as 23:59:00.
+                // The begin drops its seconds; the end keeps them, so the default end of 23:59:59
+                // takes in runs started in the last minute.
                 DateTime bt = new DateTime(RecipeSearch_BeginDate.Year, RecipeSearch_BeginDate.Month, RecipeSearch_BeginDate.Day
                     , RecipeSearch_BeginTime.Hour, RecipeSearch_BeginTime.Minute, 0);
                 DateTime et = new DateTime(RecipeSearch_EndDate.Year, RecipeSearch_EndDate.Month, RecipeSearch_EndDate.Day
-                    , RecipeSearch_EndTime.Hour, RecipeSearch_EndTime.Minute, 0);
+                    , RecipeSearch_EndTime.Hour, RecipeSearch_EndTime.Minute, RecipeSearch_EndTime.Second);
 
                 // A new date range makes the old recipe name, susceptor and user ID choices
                 // meaningless, so they are reset before the query uses them.
