@@ -282,10 +282,10 @@ namespace Torrozo.UI.Charting.ViewModel
             {
                 get
                 {
-                    // A name starting with 14 digits has its first 15 characters dropped, e.g.
-                    // "20240101120000_Growth" becomes "Growth"; shorter or non-matching names are
-                    // returned unchanged.
-                    if (!string.IsNullOrEmpty(RecipeName) && Regex.IsMatch(RecipeName, @"^\d\d\d\d\d\d\d\d\d\d\d\d\d\d_*") && RecipeName.Length > 15)
+                    // A name starting with 14 digits and an underscore has its first 15
+                    // characters dropped, e.g. "20240101120000_Growth" becomes "Growth"; shorter
+                    // or non-matching names are returned unchanged.
+                    if (!string.IsNullOrEmpty(RecipeName) && Regex.IsMatch(RecipeName, @"^\d\d\d\d\d\d\d\d\d\d\d\d\d\d_") && RecipeName.Length > 15)
                         return RecipeName.Substring(15);
                     else
                         return RecipeName;

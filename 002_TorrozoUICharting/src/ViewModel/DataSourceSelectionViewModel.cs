@@ -263,11 +263,9 @@ namespace Torrozo.UI.Charting.ViewModel
                 // key is not in that list.
                 string chambername = CONTEXT.GetChamberList()[ProcessIn];
                 string name = item.RecipeName;
-                // Removes a leading block of 14 digits and the character after it, so
-                // "20240101120000_RecipeA" gives the title "RecipeA". The trailing _* can match
-                // nothing, so a name of 14 digits followed by any character also loses 15
-                // characters.
-                if (Regex.Match(name, @"^\d\d\d\d\d\d\d\d\d\d\d\d\d\d_*").Success && (name.Length > 15))
+                // Removes a leading block of 14 digits and the underscore after it, so
+                // "20240101120000_RecipeA" gives the title "RecipeA".
+                if (Regex.Match(name, @"^\d\d\d\d\d\d\d\d\d\d\d\d\d\d_").Success && (name.Length > 15))
                     name = name.Substring(15);
                 dataSource.Title = string.Format("{0} {1}", chambername, name);
 
