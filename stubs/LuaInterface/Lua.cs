@@ -4,7 +4,7 @@ namespace LuaInterface
     /// <summary>
     /// One Lua state; .NET objects passed in are reachable from the script.
     /// </summary>
-    public class Lua
+    public class Lua : System.IDisposable
     {
         private readonly NLua.Lua _lua = new NLua.Lua();
 
@@ -23,6 +23,14 @@ namespace LuaInterface
         {
             NLua.LuaFunction function = _lua.GetFunction(fullPath);
             return function == null ? null : new LuaFunction(function);
+        }
+
+        /// <summary>
+        /// Closes the Lua state.
+        /// </summary>
+        public void Dispose()
+        {
+            _lua.Dispose();
         }
     }
 }

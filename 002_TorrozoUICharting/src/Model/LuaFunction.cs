@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using LuaInterface;
+using DataAnalysisControl.Core;
 
 namespace Torrozo.UI.Charting.Model
 {
@@ -10,6 +11,7 @@ namespace Torrozo.UI.Charting.Model
     {
         public static float[] CalcFunction(string function, List<KeyValuePair<string, float[]>> dataList, string deviceName)
         {
+            Lua lua = null;
             try
             {
                 function = function.Replace("//", "--");
@@ -22,7 +24,7 @@ namespace Torrozo.UI.Charting.Model
                     function = function.Replace(data.Key, newname);
                 }
 
-                Lua lua = new Lua();
+                lua = new Lua();
                 string luaFunction = string.Format("LuaFunction = function ({1})\n\n{2}  \nend",
                     deviceName, string.Join(",", names.ToArray()), function);
                 lua.DoString(luaFunction);
@@ -41,7 +43,14 @@ namespace Torrozo.UI.Charting.Model
             }
             catch (Exception exception)
             {
+                CONTEXT.WriteLog(exception, string.Format("计算虚拟变量{0}发生异常", deviceName));
                 return null;
+            }
+            finally
+            {
+                // The Lua state holds native memory, so it is closed after each calculation.
+                if (lua != null)
+                    lua.Dispose();
             }
         }
 
