@@ -120,13 +120,14 @@ namespace Torrozo.UI.Charting.ViewModel
         public static void ExecuteNonQuery(string cmdText)
         {
             string reason;
-            // The null check sits outside the lock; CreateConnection takes the lock itself, so it
-            // must not be called while the lock is already held here.
-            if (_conn == null && !CreateConnection(out reason))
-                return;
-
             lock (_dbLocker)
             {
+                // The null check sits inside the lock, so no other thread's failed reconnect can
+                // leave _conn null after it; CreateConnection takes the same lock, which is
+                // re-entrant.
+                if (_conn == null && !CreateConnection(out reason))
+                    return;
+
                 // A connection that was dropped is reopened before use.
                 if (_conn.State != ConnectionState.Open)
                     _conn.Open();
@@ -149,12 +150,13 @@ namespace Torrozo.UI.Charting.ViewModel
             DeviceTimer sw = new DeviceTimer();
             sw.Start(0);
             string reason;
-            if (_conn == null && !CreateConnection(out reason))
-                return null;
-
             DataSet ds = new DataSet();
             lock (_dbLocker)
             {
+                // Checked under the lock, as in ExecuteNonQuery.
+                if (_conn == null && !CreateConnection(out reason))
+                    return null;
+
                 using (NpgsqlCommand sqlCmd = new NpgsqlCommand())
                 {
                     try
@@ -196,12 +198,17 @@ namespace Torrozo.UI.Charting.ViewModel
                             CreateConnection(out reason);
                             string error = string.Format("执行SQL：【{0}】 发生异常，重新创建数据库连接", cmdText);
                             CONTEXT.WriteLog(e, error);
+                            // Only SQL the server refuses (SQLSTATE class 42, a missing column,
+                            // say) gives an empty DataSet; any other failure (a dropped
+                            // connection, say) gives null, so callers see the query fail.
+                            if (!(e is PostgresException && (e as PostgresException).SqlState.StartsWith("42")))
+                                ds = null;
                         }
                     }
                 }
             }
-            // On error the DataSet returned is empty, not null; null is returned only when no
-            // connection can be made.
+            // On an SQL error the DataSet returned is empty, not null; null is returned when no
+            // connection can be made or the query fails otherwise.
             return ds;
         }
 
@@ -275,10 +282,10 @@ namespace Torrozo.UI.Charting.ViewModel
             {
                 get
                 {
-                    // A name starting with 14 digits has its first 15 characters dropped, e.g.
-                    // "20240101120000_Growth" becomes "Growth"; shorter or non-matching names are
-                    // returned unchanged.
-                    if (!string.IsNullOrEmpty(RecipeName) && Regex.IsMatch(RecipeName, @"^\d\d\d\d\d\d\d\d\d\d\d\d\d\d_*") && RecipeName.Length > 15)
+                    // A name starting with 14 digits and an underscore has its first 15
+                    // characters dropped, e.g. "20240101120000_Growth" becomes "Growth"; shorter
+                    // or non-matching names are returned unchanged.
+                    if (!string.IsNullOrEmpty(RecipeName) && Regex.IsMatch(RecipeName, @"^\d\d\d\d\d\d\d\d\d\d\d\d\d\d_") && RecipeName.Length > 15)
                         return RecipeName.Substring(15);
                     else
                         return RecipeName;

@@ -137,11 +137,12 @@ namespace Torrozo.UI.Charting.ViewModel
                     }
                 }
 
-                // Seconds are dropped here, so the default end of 23:59:59 is queried as 23:59:00.
+                // The begin drops its seconds; the end keeps them, so the default end of 23:59:59
+                // takes in runs started in the last minute.
                 DateTime bt = new DateTime(RecipeSearch_BeginDate.Year, RecipeSearch_BeginDate.Month, RecipeSearch_BeginDate.Day
                     , RecipeSearch_BeginTime.Hour, RecipeSearch_BeginTime.Minute, 0);
                 DateTime et = new DateTime(RecipeSearch_EndDate.Year, RecipeSearch_EndDate.Month, RecipeSearch_EndDate.Day
-                    , RecipeSearch_EndTime.Hour, RecipeSearch_EndTime.Minute, 0);
+                    , RecipeSearch_EndTime.Hour, RecipeSearch_EndTime.Minute, RecipeSearch_EndTime.Second);
 
                 // A new date range makes the old recipe name, susceptor and user ID choices
                 // meaningless, so they are reset before the query uses them.
@@ -243,9 +244,8 @@ namespace Torrozo.UI.Charting.ViewModel
                 dataSource.Datas = new Dictionary<string, DataItem>();
                 foreach (string dataname in dbDataNames)
                 {
-                    // Duplicate channel names from the database are added only once. The time path
-                    // below adds them without this check, so a duplicate there makes
-                    // Dictionary.Add throw.
+                    // Duplicate channel names from the database are added only once, here and on
+                    // the time path below.
                     if (!dataSource.Datas.ContainsKey(dataname))
                         dataSource.Datas.Add(dataname, new DataItem()
                                                       {
@@ -263,11 +263,9 @@ namespace Torrozo.UI.Charting.ViewModel
                 // key is not in that list.
                 string chambername = CONTEXT.GetChamberList()[ProcessIn];
                 string name = item.RecipeName;
-                // Removes a leading block of 14 digits and the character after it, so
-                // "20240101120000_RecipeA" gives the title "RecipeA". The trailing _* can match
-                // nothing, so a name of 14 digits followed by any character also loses 15
-                // characters.
-                if (Regex.Match(name, @"^\d\d\d\d\d\d\d\d\d\d\d\d\d\d_*").Success && (name.Length > 15))
+                // Removes a leading block of 14 digits and the underscore after it, so
+                // "20240101120000_RecipeA" gives the title "RecipeA".
+                if (Regex.Match(name, @"^\d\d\d\d\d\d\d\d\d\d\d\d\d\d_").Success && (name.Length > 15))
                     name = name.Substring(15);
                 dataSource.Title = string.Format("{0} {1}", chambername, name);
 
@@ -320,12 +318,13 @@ namespace Torrozo.UI.Charting.ViewModel
             dataSource.ChamberName = chamber;
             dataSource.Datas = new Dictionary<string, DataItem>();
             foreach (string name in dbDataNames)
-                dataSource.Datas.Add(name, new DataItem()
-                                            {
-                                                DataName = name,
-                                                RawData = new List<float>(),
-                                                TimeStamp = new List<DateTime>()
-                                            });
+                if (!dataSource.Datas.ContainsKey(name))
+                    dataSource.Datas.Add(name, new DataItem()
+                                                {
+                                                    DataName = name,
+                                                    RawData = new List<float>(),
+                                                    TimeStamp = new List<DateTime>()
+                                                });
             dataSource.VirtualDeviceTable = dbVirtualDeviceTable;
             dataSource.Description = "";
             dataSource.EndTime = dt_et;
