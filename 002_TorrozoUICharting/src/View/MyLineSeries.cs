@@ -286,9 +286,9 @@ namespace Torrozo.UI.Charting.View
             foreach (Color color in _presetColors)
             {
                 bool match = false;
-                foreach (IRenderableSeries newer in CommonViewModel.Instance.RenderableSeries)
+                foreach (IRenderableSeries series in CommonViewModel.Instance.RenderableSeries)
                 {
-                    if (newer.SeriesColor == color)
+                    if (series.SeriesColor == color)
                     {
                         match = true;
                         break;
@@ -300,8 +300,8 @@ namespace Torrozo.UI.Charting.View
             }
 
             byte red;
+            byte green;
             byte blue;
-            byte other;
 
             // Each channel is 0 to 254, drawn from a Random seeded with a new Guid. The loop
             // repeats until the channels sum to at least 255, which rejects very dark colours.
@@ -311,13 +311,13 @@ namespace Torrozo.UI.Charting.View
                 red = (byte)_colorRamdom.Next(255);
 
                 _colorRamdom = new Random(Guid.NewGuid().GetHashCode());
-                blue = (byte)_colorRamdom.Next(255);
+                green = (byte)_colorRamdom.Next(255);
 
                 _colorRamdom = new Random(Guid.NewGuid().GetHashCode());
-                other = (byte)_colorRamdom.Next(255);
-            } while (red + blue + other < 255);
+                blue = (byte)_colorRamdom.Next(255);
+            } while (red + green + blue < 255);
 
-            return Color.FromArgb((byte)255, red, blue, other);
+            return Color.FromArgb((byte)255, red, green, blue);
         }
 
 
