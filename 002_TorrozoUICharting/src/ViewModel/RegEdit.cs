@@ -13,14 +13,14 @@ namespace Torrozo.UI.Charting.ViewModel
 
             string s = string.Empty;
             RegistryKey local = Registry.CurrentUser;
-            RegistryKey star = local.OpenSubKey("Software", false);
-            RegistryKey key1 = star.OpenSubKey(appName);
-            if (key1 != null)
+            RegistryKey software = local.OpenSubKey("Software", false);
+            RegistryKey appKey = software.OpenSubKey(appName);
+            if (appKey != null)
             {
-                s = Convert.ToString(key1.GetValue(keyName));
-                key1.Close();
+                s = Convert.ToString(appKey.GetValue(keyName));
+                appKey.Close();
             }
-            star.Close();
+            software.Close();
             local.Close();
 
             return s;
@@ -32,11 +32,11 @@ namespace Torrozo.UI.Charting.ViewModel
                 return false;
 
             RegistryKey local = Registry.CurrentUser;
-            RegistryKey star = local.OpenSubKey("Software", true);
-            RegistryKey key1 = star.CreateSubKey(appName);
-            key1.SetValue(keyName, keyValue);
-            key1.Close();
-            star.Close();
+            RegistryKey software = local.OpenSubKey("Software", true);
+            RegistryKey appKey = software.CreateSubKey(appName);
+            appKey.SetValue(keyName, keyValue);
+            appKey.Close();
+            software.Close();
             local.Close();
 
             return true;
