@@ -531,7 +531,7 @@ namespace Torrozo.UI.Charting.ViewModel
 
                             IDataSource source = line.DataSource;
                             string chamberName = source.ChamberName;
-                            DateTime lastUpdateTime = ((MyLineSeries)line).LastUpdateTime;
+                            DateTime lastUpdateTime = line.LastUpdateTime;
                             DateTime endTime = source.EndTime;//data end time
 
                             //读取数据范围是时间范围与有效回数据时间范围的交集
@@ -545,7 +545,7 @@ namespace Torrozo.UI.Charting.ViewModel
                             if (nextEndTime > endTime)
                                 nextEndTime = endTime;
 
-                            string seriesName = ((MyLineSeries)line).SeriesName;
+                            string seriesName = line.SeriesName;
                             if (!dataSourceQuery.ContainsKey(source))
                                 dataSourceQuery.Add(source, new List<Tuple<IDataSource, string, string, DateTime, DateTime>>());
 
@@ -680,7 +680,7 @@ namespace Torrozo.UI.Charting.ViewModel
                                         float factor = (float)line.Factor;
                                         float offset = (float)line.Offset;
 
-                                        var dataseries = ((MyLineSeries)line).DataSeries as Abt.Controls.SciChart.Model.DataSeries.DataSeries<DateTime, float>;
+                                        var dataseries = line.DataSeries as Abt.Controls.SciChart.Model.DataSeries.DataSeries<DateTime, float>;
                                         // Plotted value = raw * factor + offset, drawn at
                                         // timestamp + TimeMove. e.g. raw 2, factor 3, offset 1 is
                                         // plotted as 7. The branches below only skip work that
