@@ -570,25 +570,24 @@ namespace Torrozo.UI.Charting.ViewModel
                         }
 
                         //查询的时候，为了使前端数横坐标同步变化，选取最短的截至时间，去掉开始时间晚于它的查询
-                        DateTime beginTime;
-                        beginTime = DateTime.MaxValue;
+                        DateTime earliestEndTime;
+                        earliestEndTime = DateTime.MaxValue;
 
-                        // Finds the earliest end time among the ranges; the variable is named
-                        // beginTime but holds that end.
+                        // Finds the earliest end time among the ranges.
                         foreach (string key in querysOfDataSource.Keys)
                         {
                             DateTime endTime = querysOfDataSource[key][0].Item5;
-                            if (endTime < beginTime)
-                                beginTime = endTime;
+                            if (endTime < earliestEndTime)
+                                earliestEndTime = endTime;
                         }
 
                         List<string> keyForRemove = new List<string>();
                         foreach (string key in querysOfDataSource.Keys)
                         {
-                            DateTime endTime = querysOfDataSource[key][0].Item4;
+                            DateTime queryBeginTime = querysOfDataSource[key][0].Item4;
                             // Ranges starting after that earliest end are dropped for this pass,
                             // so lines of one source advance together along the time axis.
-                            if (endTime > beginTime)
+                            if (queryBeginTime > earliestEndTime)
                                 keyForRemove.Add(key);
                         }
 
