@@ -148,11 +148,11 @@ namespace Torrozo.UI.Charting.ViewModel
                     if (_plot.vertical_Line1.IsHidden || _plot.vertical_Line2.IsHidden)
                     {
                         //取可视区域时间范围，得到2个中间
-                        var xx1 = (DateTime)SciChart.XAxis.VisibleRange.Min;
-                        var xx2 = (DateTime)SciChart.XAxis.VisibleRange.Max;
-                        var timespan = (xx2 - xx1).TotalSeconds;
-                        _plot.vertical_Line1.X1 = xx1 + new TimeSpan(0, 0, (int)(timespan / 4));
-                        _plot.vertical_Line2.X1 = xx2 - new TimeSpan(0, 0, (int)(timespan / 4));
+                        var visibleMin = (DateTime)SciChart.XAxis.VisibleRange.Min;
+                        var visibleMax = (DateTime)SciChart.XAxis.VisibleRange.Max;
+                        var timespan = (visibleMax - visibleMin).TotalSeconds;
+                        _plot.vertical_Line1.X1 = visibleMin + new TimeSpan(0, 0, (int)(timespan / 4));
+                        _plot.vertical_Line2.X1 = visibleMax - new TimeSpan(0, 0, (int)(timespan / 4));
                     }
                     _plot.vertical_Line1.IsHidden = false;
                     _plot.vertical_Line2.IsHidden = false;
