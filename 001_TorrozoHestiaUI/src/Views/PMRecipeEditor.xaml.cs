@@ -36,7 +36,7 @@ namespace Torrozo.Hestia.UI.Views
         public PMRecipeEditor()
         {
             InitializeComponent();
-            DataContext = _viewModel = new RecipeEditorViewModel(new UiRecipeManager(), ((ModuleName)0).ToString());
+            DataContext = _viewModel = new RecipeEditorViewModel(new UiRecipeManager(), ModuleName.PM.ToString());
 
             Loaded += RecipeEditorView_Loaded;
             Unloaded += RecipeEditorView_Unloaded;
