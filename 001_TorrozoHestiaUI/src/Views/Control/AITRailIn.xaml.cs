@@ -155,18 +155,18 @@ namespace Torrozo.Hestia.UI.Views.Control
 
             TranslateTransform transformImage = new TranslateTransform();
 
-            DoubleAnimation xAnimation = new DoubleAnimation(from, to, TimeSpan.FromSeconds(1)) { EasingFunction = new SineEase() };
+            DoubleAnimation yAnimation = new DoubleAnimation(from, to, TimeSpan.FromSeconds(1)) { EasingFunction = new SineEase() };
 
-            xAnimation.From = null;
-            xAnimation.To = null;
-            xAnimation.By = to - from;
+            yAnimation.From = null;
+            yAnimation.To = null;
+            yAnimation.By = to - from;
 
 
             target.RenderTransform = transformImage;
             transformImage.X = position.X;
             transformImage.Y = position.Y;
 
-            transformImage.BeginAnimation(TranslateTransform.YProperty, xAnimation);
+            transformImage.BeginAnimation(TranslateTransform.YProperty, yAnimation);
 
         }
 
