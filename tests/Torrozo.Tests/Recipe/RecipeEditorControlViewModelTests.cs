@@ -21,7 +21,7 @@ namespace Torrozo.Tests.Recipe
         [Fact]
         public void TheTableEditsTheStepValuesOfARecipeFromTheRtAndGivesItBackForSaving()
         {
-            var vm = new RecipeEditorViewModel(new UiRecipeManager(), ((ModuleName)0).ToString());
+            var vm = new RecipeEditorViewModel(new UiRecipeManager(), ModuleName.PM.ToString());
             var table = new RecipeEditorControlViewModel();
             table.User = "admin";
             vm.CurrentRecipeName = "Standard";

@@ -16,7 +16,7 @@ namespace Torrozo.Tests.Recipe
     [Collection("RT")]
     public class RecipeEditorViewModelTests
     {
-        private readonly RecipeEditorViewModel _vm = new RecipeEditorViewModel(new UiRecipeManager(), ((ModuleName)0).ToString());
+        private readonly RecipeEditorViewModel _vm = new RecipeEditorViewModel(new UiRecipeManager(), ModuleName.PM.ToString());
 
         private readonly RtFixture _rt;
 
