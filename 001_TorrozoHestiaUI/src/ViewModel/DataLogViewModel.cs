@@ -70,13 +70,13 @@ namespace Torrozo.Hestia.UI.ViewModel
 
         public void UpdateRecipeList(DateTime from, DateTime to)
         {
-            ObservableCollection<string> observableCollection = new ObservableCollection<string>();
+            ObservableCollection<string> recipes = new ObservableCollection<string>();
             List<string> historyRecipeList = UiApplication.Instance.WCF.Query.GetHistoryRecipeList(from, to);
             // A null query result becomes an empty list, so bindings never receive null here.
-            if (historyRecipeList != null) historyRecipeList.ForEach(new Action<string>(observableCollection.Add));
+            if (historyRecipeList != null) historyRecipeList.ForEach(recipes.Add);
             // The whole collection is replaced rather than mutated, so the change notification is
             // what refreshes the view.
-            RecipeList = observableCollection;
+            RecipeList = recipes;
             InvokePropertyChanged("RecipeList");
         }
 
