@@ -102,12 +102,12 @@ namespace Torrozo.Hestia.UI.ViewModel
 
             // Dispatcher.Invoke is synchronous, so the keys are filled and the chart columns
             // rebuilt before the history query below reads them.
-            Application.Current.Dispatcher.Invoke((System.Action)(() =>
+            Application.Current.Dispatcher.Invoke(() =>
             {
                 var dataViews = GetDataElements(_culture);
                 keys = dataViews.Keys.ToList();
                 ProcessChartData.UpdateColumns(dataViews);
-            }));
+            });
 
             // Runs on the calling thread between the two dispatcher calls. Only the chart updates
             // go through the UI dispatcher.
@@ -115,13 +115,13 @@ namespace Torrozo.Hestia.UI.ViewModel
 
 
             // The run name is set before the data, both in a single UI-thread call.
-            Application.Current.Dispatcher.Invoke((System.Action)(() =>
+            Application.Current.Dispatcher.Invoke(() =>
             {
                 ProcessChartData.SetInfo(dataLog.DataLogName);
 
                 ProcessChartData.UpdateData(dataItems);
 
-            }));
+            });
 
         }
     }
