@@ -267,13 +267,13 @@ namespace Torrozo.Hestia.UI.ViewModel
                     // encoding that IsMatchManualMode and IsMatchAutoMode read back from
                     // RfData.MatchMode.
                     Singleton<WcfClient>.Instance.InvokeService_DoOperation(RtOperation.RfOperation.ToString(),
-                        new object[] { HestiaDevice.Rf1.ToString(), AITRfOperation.SetMatchMode.ToString(), (0).ToString() });
-                    SetConfig("System_MatchMode", ((int)0).ToString());
+                        new object[] { HestiaDevice.Rf1.ToString(), AITRfOperation.SetMatchMode.ToString(), 0.ToString() });
+                    SetConfig("System_MatchMode", 0.ToString());
                     break;
                 case "SetMatchAutoMode":
                     Singleton<WcfClient>.Instance.InvokeService_DoOperation(RtOperation.RfOperation.ToString(),
                         new object[] { HestiaDevice.Rf1.ToString(), AITRfOperation.SetMatchMode.ToString(), 1.ToString() });
-                    SetConfig("System_MatchMode", ((int)1).ToString());
+                    SetConfig("System_MatchMode", 1.ToString());
                     break;
                 case "SetC1":
                     // A typed value outside 0..100 is rejected with a warning. Nothing is sent to
