@@ -41,29 +41,29 @@ namespace Torrozo.Hestia.UI.ViewModel
         public ICommand SetMaterialClearedCommand { get; set; }
         public ICommand SetInitializeCommand { get; set; }
 
-        [Subscription((int) HestiaDevice.GasLine1, "Device.System")]
+        [Subscription(HestiaDevice.GasLine1, "Device.System")]
         public AITValveData GP1Valve { get; set; }
         
-        [Subscription((int) HestiaDevice.GasLine2, "Device.System")]
+        [Subscription(HestiaDevice.GasLine2, "Device.System")]
         public AITValveData GP2Valve { get; set; }
         
-        [Subscription((int) HestiaDevice.GasLine3, "Device.System")]
+        [Subscription(HestiaDevice.GasLine3, "Device.System")]
         public AITValveData GP3Valve { get; set; }
         
-        [Subscription((int) HestiaDevice.GasLine4, "Device.System")]
+        [Subscription(HestiaDevice.GasLine4, "Device.System")]
         public AITValveData GP4Valve { get; set; }
         /// <summary>
         /// Unlike the other gas valves, this property has no subscription attribute.
         /// </summary>
         public AITValveData GP5Valve { get; set; }
 
-        [Subscription((int) HestiaDevice.ChamberPurgeValve, "Device.System")]
+        [Subscription(HestiaDevice.ChamberPurgeValve, "Device.System")]
         public AITValveData ChamberPurgeValve { get; set; }
         
-        [Subscription((int) HestiaDevice.VentValve, "Device.System")]
+        [Subscription(HestiaDevice.VentValve, "Device.System")]
         public AITValveData VentValve { get; set; }
         
-        [Subscription((int) HestiaDevice.ChamberPumpValve, "Device.System")]
+        [Subscription(HestiaDevice.ChamberPumpValve, "Device.System")]
         public AITValveData ChamberPumpValve { get; set; }
         
         /// <summary>
@@ -71,7 +71,7 @@ namespace Torrozo.Hestia.UI.ViewModel
         /// setpoint text fields only in auto mode. In manual mode those fields keep what the
         /// operator typed.
         /// </summary>
-        [Subscription((int) HestiaDevice.MFC1, "Device.System")]
+        [Subscription(HestiaDevice.MFC1, "Device.System")]
         public AITMfcData GP1Mfc
         {
             get => _mfc1;
@@ -87,7 +87,7 @@ namespace Torrozo.Hestia.UI.ViewModel
             }
         }
         
-        [Subscription((int) HestiaDevice.MFC2, "Device.System")]
+        [Subscription(HestiaDevice.MFC2, "Device.System")]
         public AITMfcData GP2Mfc
         {
             get => _mfc2; 
@@ -102,7 +102,7 @@ namespace Torrozo.Hestia.UI.ViewModel
             }
         }
         
-        [Subscription((int) HestiaDevice.MFC3, "Device.System")]
+        [Subscription(HestiaDevice.MFC3, "Device.System")]
         public AITMfcData GP3Mfc 
         { 
             get => _mfc3; 
@@ -117,7 +117,7 @@ namespace Torrozo.Hestia.UI.ViewModel
             }
         }
 
-        [Subscription((int) HestiaDevice.MFC4, "Device.System")]
+        [Subscription(HestiaDevice.MFC4, "Device.System")]
         public AITMfcData GP4Mfc
         {
             get => _mfc4;
@@ -133,10 +133,10 @@ namespace Torrozo.Hestia.UI.ViewModel
         }
 
 
-        [Subscription((int) HestiaDevice.PressureMeter, "Device.System")]
+        [Subscription(HestiaDevice.PressureMeter, "Device.System")]
         public AITPressureMeterData ChamberPressure { get; set; }
         
-        [Subscription((int) HestiaDevice.RF1, "Device.System")]
+        [Subscription(HestiaDevice.RF1, "Device.System")]
         public AITRfData Rf
         {
             get => _rf;
@@ -169,7 +169,7 @@ namespace Torrozo.Hestia.UI.ViewModel
             }
         }
         
-        [Subscription((int) HestiaDevice.Pump, "Device.System")]
+        [Subscription(HestiaDevice.Pump, "Device.System")]
         public AITPumpData Pump { get; set; }
 
         public AITBoostPumpData BoostPump
@@ -210,63 +210,63 @@ namespace Torrozo.Hestia.UI.ViewModel
         public Visibility TvVisible { get; set; }
 
 
-        [Subscription((int) HestiaDevice.SensorChamberDoorCloseInterLockUp, "Device.System")]
+        [Subscription(HestiaDevice.SensorChamberDoorCloseInterLockUp, "Device.System")]
         public AITSensorData SensorChamberDoorCloseInterlockValue { get; set; }
 
-        [Subscription((int) HestiaDevice.CDASensor, "Device.System")]
+        [Subscription(HestiaDevice.CDASensor, "Device.System")]
         public AITSensorData CDASensor { get; set; }
 
-        [Subscription((int) HestiaDevice.Lid, "Device.System")]
+        [Subscription(HestiaDevice.Lid, "Device.System")]
         public AITLidData ChamberDoorLid { get => _chamberDoorLid;
             set => _chamberDoorLid = value;
         }
         
-        [Subscription((int) StateData.JobStartTime, "System")]
+        [Subscription(StateData.JobStartTime, "System")]
         public string JobStartTime { get; set; }        
         
-        [Subscription((int) StateData.JobStopTime, "System")]
+        [Subscription(StateData.JobStopTime, "System")]
         public string JobStopTime { get; set; }
 
-        [Subscription((int) StateData.JobProcessCount, "System")]
+        [Subscription(StateData.JobProcessCount, "System")]
         public int IntegerJobProcessCount { get; set; }
 
         public string JobProcessCount => IntegerJobProcessCount.ToString();
 
-        [Subscription((int) StateData.IsTmOnline, "Platform")]
+        [Subscription(StateData.IsTmOnline, "Platform")]
         public bool IsTmOnline { get; set; }
 
-        [Subscription((int) StateData.IsPmOnline, "Chamber")]
+        [Subscription(StateData.IsPmOnline, "Chamber")]
         public bool IsPmOnline { get; set; }
 
-        [Subscription((int) StateData.SchedulerLoadStationInSubstrate, "System")]
+        [Subscription(StateData.SchedulerLoadStationInSubstrate, "System")]
         public bool[] SchedulerLoadStationInSubstrate { get; set; }
 
-        [Subscription((int) StateData.SchedulerRailInSubstrate, "System")]
+        [Subscription(StateData.SchedulerRailInSubstrate, "System")]
         public bool[] SchedulerRailInSubstrate { get; set; }
 
-        [Subscription((int) StateData.SchedulerPmSubstrate, "System")]
+        [Subscription(StateData.SchedulerPmSubstrate, "System")]
         public bool[] SchedulerPmSubstrate { get; set; }
 
-        [Subscription((int) StateData.SchedulerRailOutSubstrate, "System")]
+        [Subscription(StateData.SchedulerRailOutSubstrate, "System")]
         public bool[] SchedulerRailOutSubstrate { get; set; }
 
-        [Subscription((int) StateData.SchedulerLoadStationOutSubstrate, "System")]
+        [Subscription(StateData.SchedulerLoadStationOutSubstrate, "System")]
         public bool[] SchedulerLoadStationOutSubstrate { get; set; }
 
-        [Subscription((int) StateData.ProcessStatus, "System")]
+        [Subscription(StateData.ProcessStatus, "System")]
         public string ProcessStatus { get; set; }
 
-        [Subscription((int) StateData.RecipeStepTimeElapsed, "System")]
+        [Subscription(StateData.RecipeStepTimeElapsed, "System")]
         public string RecipeStepTimeElapsed { get; set; }
 
-        [Subscription((int) StateData.RecipeStepTimeSetPoint, "System")]
+        [Subscription(StateData.RecipeStepTimeSetPoint, "System")]
         public string RecipeStepTimeSetPoint { get; set; }
 
         /// <summary>
         /// The recipe-step electrode temperature and RF time are pushed into the editable setpoints
         /// only in auto mode, the same rule the device setters follow.
         /// </summary>
-        [Subscription((int) StateData.RecipeStepElectrodeTemperatureSetPoint, "System")]
+        [Subscription(StateData.RecipeStepElectrodeTemperatureSetPoint, "System")]
         public string RecipeStepElectrodeTempSetPoint 
         { 
             get => _recipeStepElectrodeTempSetPoint; 
@@ -281,7 +281,7 @@ namespace Torrozo.Hestia.UI.ViewModel
             }
         }
         
-        [Subscription((int) StateData.RecipeStepRfTimeSetPoint, "System")]
+        [Subscription(StateData.RecipeStepRfTimeSetPoint, "System")]
         public string RecipeStepRfTimeSetPoint 
         { 
             get => _recipeStepRfTimeSetPoint;
@@ -300,7 +300,7 @@ namespace Torrozo.Hestia.UI.ViewModel
         /// The auto-mode flag drives both the setpoint mirroring above and the field clearing
         /// below.
         /// </summary>
-        [Subscription((int) StateData.IsAutoMode, "System")]
+        [Subscription(StateData.IsAutoMode, "System")]
         public bool IsAutoMode
         {
             get => _isAutoMode;
@@ -370,14 +370,14 @@ namespace Torrozo.Hestia.UI.ViewModel
             }
         }
 
-        [Subscription((int) StateData.RecipeStepNo, "System")]
+        [Subscription(StateData.RecipeStepNo, "System")]
         public int RecipeStepNo { get; set; }
 
         /// <summary>
         /// Step mode codes: 2 means heat-up and 0 means RF-time. Every other value, including
         /// unknown ones, is treated as step-time.
         /// </summary>
-        [Subscription((int) StateData.RecipeStepMode, "System")]
+        [Subscription(StateData.RecipeStepMode, "System")]
         public int RecipeStepMode
         {
             get => _recipeStepMode;
@@ -406,28 +406,28 @@ namespace Torrozo.Hestia.UI.ViewModel
             }
         }
         
-        [Subscription((int) StateData.RecipeProcessTime, "System")]
+        [Subscription(StateData.RecipeProcessTime, "System")]
         public string RecipeProcessTime { get; set; }
 
-        [Subscription((int) StateData.PumpTime, "System")]
+        [Subscription(StateData.PumpTime, "System")]
         public string PumpTime { get; set; }
 
-        [Subscription((int) StateData.PmStatus, "Chamber")]
+        [Subscription(StateData.PmStatus, "Chamber")]
         public int PMStatus { get; set; }
 
-        [Subscription((int) StateData.IsPumpingOkForProcess, "System")]
+        [Subscription(StateData.IsPumpingOkForProcess, "System")]
         public bool IsPumpingOkForProcess { get; set; }
 
-        [Subscription((int) StateData.IsCoolingOkForProcess, "System")]
+        [Subscription(StateData.IsCoolingOkForProcess, "System")]
         public bool IsCoolingOkForProcess { get; set; }
 
-        [Subscription((int) StateData.IsGasFlowingOkForProcess, "System")]
+        [Subscription(StateData.IsGasFlowingOkForProcess, "System")]
         public bool IsGasFlowingOkForProcess { get; set; }
 
-        [Subscription((int) StateData.DataLogName, "System")]
+        [Subscription(StateData.DataLogName, "System")]
         public string DataLogName { get; set; }
 
-        [Subscription((int) StateData.TotalCycle, "System")]
+        [Subscription(StateData.TotalCycle, "System")]
         public int TotalCycle { get; set; }
         
         
@@ -885,204 +885,204 @@ namespace Torrozo.Hestia.UI.ViewModel
         
         #region 以下用作显示atm状态
 
-        [Subscription((int) HestiaDevice.RailInUpDown, "Device.System")]
+        [Subscription(HestiaDevice.RailInUpDown, "Device.System")]
         public AITCylinderData RailInUpDown { get;  set; }
 
-        [Subscription((int) HestiaDevice.RailInLeftRight, "Device.System")]
+        [Subscription(HestiaDevice.RailInLeftRight, "Device.System")]
         public AITCylinderData RailInLeftRight { get;  set; }
 
-        [Subscription((int) HestiaDevice.RailOutUpDown, "Device.System")]
+        [Subscription(HestiaDevice.RailOutUpDown, "Device.System")]
         public AITCylinderData RailOutUpDown { get;  set; }
 
-        [Subscription((int) HestiaDevice.RailOutLeftRight, "Device.System")]
+        [Subscription(HestiaDevice.RailOutLeftRight, "Device.System")]
         public AITCylinderData RailOutLeftRight { get;  set; }
 
-        [Subscription((int) HestiaDevice.PushBarChamberUpDown, "Device.System")]
+        [Subscription(HestiaDevice.PushBarChamberUpDown, "Device.System")]
         public AITCylinderData PushBarChamberUpDown { get;  set; }
 
-        [Subscription((int) HestiaDevice.PushBarOutUpDown, "Device.System")]
+        [Subscription(HestiaDevice.PushBarOutUpDown, "Device.System")]
         public AITCylinderData PushBarOutUpDown { get;  set; }
 
-        [Subscription((int) HestiaDevice.PushBarOutLeftRight, "Device.System")]
+        [Subscription(HestiaDevice.PushBarOutLeftRight, "Device.System")]
         public AITCylinderData PushBarOutLeftRight { get;  set; }
 
         // load station in 
-        [Subscription((int) HestiaDevice.SensorRailInLeft4, "Device.System")]
+        [Subscription(HestiaDevice.SensorRailInLeft4, "Device.System")]
         public AITSensorData SensorRailInLeft4 { get;  set; }
 
-        [Subscription((int) HestiaDevice.SensorRailInRight4, "Device.System")]
+        [Subscription(HestiaDevice.SensorRailInRight4, "Device.System")]
         public AITSensorData SensorRailInRight4 { get;  set; }
 
-        [Subscription((int) HestiaDevice.SensorRailInLeft3, "Device.System")]
+        [Subscription(HestiaDevice.SensorRailInLeft3, "Device.System")]
         public AITSensorData SensorRailInLeft3 { get;  set; }
 
-        [Subscription((int) HestiaDevice.SensorRailInRight3, "Device.System")]
+        [Subscription(HestiaDevice.SensorRailInRight3, "Device.System")]
         public AITSensorData SensorRailInRight3 { get;  set; }
 
-        [Subscription((int) HestiaDevice.SensorRailInLeft2, "Device.System")]
+        [Subscription(HestiaDevice.SensorRailInLeft2, "Device.System")]
         public AITSensorData SensorRailInLeft2 { get;  set; }
 
-        [Subscription((int) HestiaDevice.SensorRailInRight2, "Device.System")]
+        [Subscription(HestiaDevice.SensorRailInRight2, "Device.System")]
         public AITSensorData SensorRailInRight2 { get;  set; }
 
-        [Subscription((int) HestiaDevice.SensorRailInLeft1, "Device.System")]
+        [Subscription(HestiaDevice.SensorRailInLeft1, "Device.System")]
         public AITSensorData SensorRailInLeft1 { get;  set; }
 
-        [Subscription((int) HestiaDevice.SensorRailInRight1, "Device.System")]
+        [Subscription(HestiaDevice.SensorRailInRight1, "Device.System")]
         public AITSensorData SensorRailInRight1 { get;  set; }
 
-        [Subscription((int) HestiaDevice.SensorLoadStationInMagazine4, "Device.System")]
+        [Subscription(HestiaDevice.SensorLoadStationInMagazine4, "Device.System")]
         public AITSensorData SensorLoadStationInMagazine4 { get;  set; }
 
-        [Subscription((int) HestiaDevice.SensorLoadStationInMagazine3, "Device.System")]
+        [Subscription(HestiaDevice.SensorLoadStationInMagazine3, "Device.System")]
         public AITSensorData SensorLoadStationInMagazine3 { get;  set; }
 
-        [Subscription((int) HestiaDevice.SensorLoadStationInMagazine2, "Device.System")]
+        [Subscription(HestiaDevice.SensorLoadStationInMagazine2, "Device.System")]
         public AITSensorData SensorLoadStationInMagazine2 { get;  set; }
 
-        [Subscription((int) HestiaDevice.SensorLoadStationInMagazine1, "Device.System")]
+        [Subscription(HestiaDevice.SensorLoadStationInMagazine1, "Device.System")]
         public AITSensorData SensorLoadStationInMagazine1 { get;  set; }
 
         //rail out
-        [Subscription((int) HestiaDevice.SensorRailOutLeft4, "Device.System")]
+        [Subscription(HestiaDevice.SensorRailOutLeft4, "Device.System")]
         public AITSensorData SensorRailOutLeft4 { get;  set; }
 
-        [Subscription((int) HestiaDevice.SensorRailOutStop4, "Device.System")]
+        [Subscription(HestiaDevice.SensorRailOutStop4, "Device.System")]
         public AITSensorData SensorRailOutStop4 { get;  set; }
         
-        [Subscription((int) HestiaDevice.SensorRailOutRight4, "Device.System")]
+        [Subscription(HestiaDevice.SensorRailOutRight4, "Device.System")]
         public AITSensorData SensorRailOutRight4 { get;  set; }
 
-        [Subscription((int) HestiaDevice.SensorRailOutLeft3, "Device.System")]
+        [Subscription(HestiaDevice.SensorRailOutLeft3, "Device.System")]
         public AITSensorData SensorRailOutLeft3 { get;  set; }
 
-        [Subscription((int) HestiaDevice.SensorRailOutStop3, "Device.System")]
+        [Subscription(HestiaDevice.SensorRailOutStop3, "Device.System")]
         public AITSensorData SensorRailOutStop3 { get;  set; }
         
-        [Subscription((int) HestiaDevice.SensorRailOutRight3, "Device.System")]
+        [Subscription(HestiaDevice.SensorRailOutRight3, "Device.System")]
         public AITSensorData SensorRailOutRight3 { get;  set; }
 
-        [Subscription((int) HestiaDevice.SensorRailOutLeft2, "Device.System")]
+        [Subscription(HestiaDevice.SensorRailOutLeft2, "Device.System")]
         public AITSensorData SensorRailOutLeft2 { get;  set; }
 
-        [Subscription((int) HestiaDevice.SensorRailOutStop2, "Device.System")]
+        [Subscription(HestiaDevice.SensorRailOutStop2, "Device.System")]
         public AITSensorData SensorRailOutStop2 { get;  set; }
         
-        [Subscription((int) HestiaDevice.SensorRailOutRight2, "Device.System")]
+        [Subscription(HestiaDevice.SensorRailOutRight2, "Device.System")]
         public AITSensorData SensorRailOutRight2 { get;  set; }
 
-        [Subscription((int) HestiaDevice.SensorRailOutLeft1, "Device.System")]
+        [Subscription(HestiaDevice.SensorRailOutLeft1, "Device.System")]
         public AITSensorData SensorRailOutLeft1 { get;  set; }
 
-        [Subscription((int) HestiaDevice.SensorRailOutStop1, "Device.System")]
+        [Subscription(HestiaDevice.SensorRailOutStop1, "Device.System")]
         public AITSensorData SensorRailOutStop1 { get;  set; }
         
-        [Subscription((int) HestiaDevice.SensorRailOutRight1, "Device.System")]
+        [Subscription(HestiaDevice.SensorRailOutRight1, "Device.System")]
         public AITSensorData SensorRailOutRight1 { get;  set; }
 
-        [Subscription((int) HestiaDevice.SensorLoadStationOutMagazine4, "Device.System")]
+        [Subscription(HestiaDevice.SensorLoadStationOutMagazine4, "Device.System")]
         public AITSensorData SensorLoadStationOutMagazine4 { get;  set; }
 
-        [Subscription((int) HestiaDevice.SensorLoadStationOutMagazine3, "Device.System")]
+        [Subscription(HestiaDevice.SensorLoadStationOutMagazine3, "Device.System")]
         public AITSensorData SensorLoadStationOutMagazine3 { get;  set; }
 
-        [Subscription((int) HestiaDevice.SensorLoadStationOutMagazine2, "Device.System")]
+        [Subscription(HestiaDevice.SensorLoadStationOutMagazine2, "Device.System")]
         public AITSensorData SensorLoadStationOutMagazine2 { get;  set; }
 
-        [Subscription((int) HestiaDevice.SensorLoadStationOutMagazine1, "Device.System")]
+        [Subscription(HestiaDevice.SensorLoadStationOutMagazine1, "Device.System")]
         public AITSensorData SensorLoadStationOutMagazine1 { get;  set; }
         
-        [Subscription((int) HestiaDevice.AtmTransfer, "Device.Platform")]
+        [Subscription(HestiaDevice.AtmTransfer, "Device.Platform")]
         public AITTransferPlatformData TransferData { get; set; }
 
-        [Subscription((int) StateData.JobState, "System")]
+        [Subscription(StateData.JobState, "System")]
         public int JobStateValue { get; set; }
         
-        [Subscription((int) StateData.PmStatus, "Chamber")]
+        [Subscription(StateData.PmStatus, "Chamber")]
         public int PmStateValue { get; set; }
         
-        [Subscription((int) StateData.PMPlatformState, "Chamber")]
+        [Subscription(StateData.PMPlatformState, "Chamber")]
         public int PmPlatformStateValue { get; set; }
         
-        [Subscription((int) StateData.TMStateValue, "Platform")]
+        [Subscription(StateData.TMStateValue, "Platform")]
         public int TmStateValue { get; set; }
 
-        [Subscription((int) StateData.SelectedTMRecipeName, "System")]
+        [Subscription(StateData.SelectedTMRecipeName, "System")]
         public string SelectedTmRecipeName { get; set; }
         
-        [Subscription((int) StateData.SelectedPMRecipeName, "System")]
+        [Subscription(StateData.SelectedPMRecipeName, "System")]
         public string SelectedPmRecipeName { get; set; }
 
-        [Subscription((int) StateData.RecipeSelectionFeedback, "System")]
+        [Subscription(StateData.RecipeSelectionFeedback, "System")]
         public string RecipeSelectionFeedback { get; set; }
 
-        [Subscription((int) StateData.MagazineSelectionFeedback, "System")]
+        [Subscription(StateData.MagazineSelectionFeedback, "System")]
         public MagazineType MagazineSelectionFeedback { get; set; }
 
-        [Subscription((int) StateData.SchedulerState, "System")]
+        [Subscription(StateData.SchedulerState, "System")]
         public int SchedulerState { get; set; }
         
-        [Subscription((int) StateData.LoadStationInState, "System")]
+        [Subscription(StateData.LoadStationInState, "System")]
         public int LoadStationInState { get; set; }
         
-        [Subscription((int) StateData.RailInState, "System")]
+        [Subscription(StateData.RailInState, "System")]
         public int RailInState { get; set; }
         
-        [Subscription((int) StateData.PMTransferState, "System")]
+        [Subscription(StateData.PMTransferState, "System")]
         public int PMTransferState { get; set; }
         
-        [Subscription((int) StateData.RailOutState, "System")]
+        [Subscription(StateData.RailOutState, "System")]
         public int RailOutState { get; set; }
         
-        [Subscription((int) StateData.LoadStationOutState, "System")]
+        [Subscription(StateData.LoadStationOutState, "System")]
         public int LoadStationOutState { get; set; }
 
-        [Subscription((int) StateData.LoadStationInMagazine, "System")]
+        [Subscription(StateData.LoadStationInMagazine, "System")]
         public Magazine LoadStationInMagazine { get; set; }
         
-        [Subscription((int) StateData.RailInMagazine, "System")]
+        [Subscription(StateData.RailInMagazine, "System")]
         public Magazine RailInMagazine { get; set; }
         
-        [Subscription((int) StateData.PMMagazine, "System")]
+        [Subscription(StateData.PMMagazine, "System")]
         public Magazine PMMagazine { get; set; }
         
-        [Subscription((int) StateData.PMMagazine2, "System")]
+        [Subscription(StateData.PMMagazine2, "System")]
         public Magazine PMMagazine2 { get; set; }
         
-        [Subscription((int) StateData.PMMagazine3, "System")]
+        [Subscription(StateData.PMMagazine3, "System")]
         public Magazine PMMagazine3 { get; set; }
         
-        [Subscription((int) StateData.PMMagazine4, "System")]
+        [Subscription(StateData.PMMagazine4, "System")]
         public Magazine PMMagazine4 { get; set; }
         
-        [Subscription((int) StateData.RailOutMagazine, "System")]
+        [Subscription(StateData.RailOutMagazine, "System")]
         public Magazine RailOutMagazine { get; set; }
         
-        [Subscription((int) StateData.LoadStationOutMagazine, "System")]
+        [Subscription(StateData.LoadStationOutMagazine, "System")]
         public Magazine LoadStationOutMagazine { get; set; }
         
-        [Subscription((int) StateData.IsRailInRolling, "System")]
+        [Subscription(StateData.IsRailInRolling, "System")]
         public bool IsRailInRolling { get; set; }
         
-        [Subscription((int) StateData.IsRailOutRolling, "System")]
+        [Subscription(StateData.IsRailOutRolling, "System")]
         public bool IsRailOutRolling { get; set; }
         
-        [Subscription((int) HestiaDevice.TrigMotorRailIn, "Device.System")]
+        [Subscription(HestiaDevice.TrigMotorRailIn, "Device.System")]
         public AITTrigData TrigMotorRailIn { get; set; }
         
-        [Subscription((int) HestiaDevice.TrigMotorRailOut, "Device.System")]
+        [Subscription(HestiaDevice.TrigMotorRailOut, "Device.System")]
         public AITTrigData TrigMotorRailOut { get; set; }
 
-        [Subscription((int) StateData.LoadStationInPosition, "System")]
+        [Subscription(StateData.LoadStationInPosition, "System")]
         public string LoadStationInPosition { get; set; }
         
-        [Subscription((int) StateData.PushBarInPosition, "System")]
+        [Subscription(StateData.PushBarInPosition, "System")]
         public string PushBarInPosition { get; set; }
         
-        [Subscription((int) StateData.PushBarChamberPosition, "System")]
+        [Subscription(StateData.PushBarChamberPosition, "System")]
         public string PushBarChamberPosition { get; set; }
 
-        [Subscription((int) StateData.LoadStationOutPosition, "System")]
+        [Subscription(StateData.LoadStationOutPosition, "System")]
         public string LoadStationOutPosition { get; set; }
 
         /// <summary>
