@@ -380,9 +380,9 @@ namespace Torrozo.Hestia.UI.ViewModel
             }
 
             ObservableCollection<MagazineNodeItem> recipeTree = new ObservableCollection<MagazineNodeItem>();
-            foreach (var id in magazineType)
+            foreach (var type in magazineType)
             {
-                recipeTree.Add(_xmlFileMagazine.GetRecipe(id.Id));                
+                recipeTree.Add(_xmlFileMagazine.GetRecipe(type.Id));                
             }
 
             xmlDoc.AppendChild(root);
