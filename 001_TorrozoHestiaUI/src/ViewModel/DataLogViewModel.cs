@@ -70,13 +70,13 @@ namespace Torrozo.Hestia.UI.ViewModel
 
         public void UpdateRecipeList(DateTime from, DateTime to)
         {
-            ObservableCollection<string> observableCollection = new ObservableCollection<string>();
+            ObservableCollection<string> recipes = new ObservableCollection<string>();
             List<string> historyRecipeList = UiApplication.Instance.WCF.Query.GetHistoryRecipeList(from, to);
             // A null query result becomes an empty list, so bindings never receive null here.
-            if (historyRecipeList != null) historyRecipeList.ForEach(new Action<string>(observableCollection.Add));
+            if (historyRecipeList != null) historyRecipeList.ForEach(recipes.Add);
             // The whole collection is replaced rather than mutated, so the change notification is
             // what refreshes the view.
-            RecipeList = observableCollection;
+            RecipeList = recipes;
             InvokePropertyChanged("RecipeList");
         }
 
@@ -102,12 +102,12 @@ namespace Torrozo.Hestia.UI.ViewModel
 
             // Dispatcher.Invoke is synchronous, so the keys are filled and the chart columns
             // rebuilt before the history query below reads them.
-            Application.Current.Dispatcher.Invoke((System.Action)(() =>
+            Application.Current.Dispatcher.Invoke(() =>
             {
                 var dataViews = GetDataElements(_culture);
                 keys = dataViews.Keys.ToList();
                 ProcessChartData.UpdateColumns(dataViews);
-            }));
+            });
 
             // Runs on the calling thread between the two dispatcher calls. Only the chart updates
             // go through the UI dispatcher.
@@ -115,13 +115,13 @@ namespace Torrozo.Hestia.UI.ViewModel
 
 
             // The run name is set before the data, both in a single UI-thread call.
-            Application.Current.Dispatcher.Invoke((System.Action)(() =>
+            Application.Current.Dispatcher.Invoke(() =>
             {
                 ProcessChartData.SetInfo(dataLog.DataLogName);
 
                 ProcessChartData.UpdateData(dataItems);
 
-            }));
+            });
 
         }
     }
