@@ -20,14 +20,6 @@ namespace Torrozo.Core.UI.MVVM
             Key = module + "." + state;
         }
 
-        /// <summary>
-        /// The value of a HestiaDevice for a "Device." module, else of a StateData.
-        /// </summary>
-        public SubscriptionAttribute(int item, string module)
-        {
-            Key = module + "." + (module.StartsWith("Device.") ? ((HestiaDevice)item).ToString() : ((StateData)item).ToString());
-        }
-
         public SubscriptionAttribute(string property, string module, string device, string ioType)
         {
             Key = string.Join(".", module, ioType, device, property);

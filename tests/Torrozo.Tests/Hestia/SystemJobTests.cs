@@ -16,7 +16,7 @@ namespace Torrozo.Tests.Hestia
         [Fact]
         public void AJobCommandChangesTheJobStateThatTheNextPollBringsBack()
         {
-            string key = new SubscriptionAttribute((int)StateData.JobState, "System").Key;
+            string key = new SubscriptionAttribute(StateData.JobState, "System").Key;
 
             UiApplication.Instance.WCF.InvokeService_DoOperation(RtOperation.JobStart.ToString());
             Assert.Equal((int)ATMJobState.Running, UiApplication.Instance.WCF.Query.PollData(new List<string> { key })[key]);
