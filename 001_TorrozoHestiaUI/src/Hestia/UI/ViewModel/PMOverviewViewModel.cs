@@ -1086,15 +1086,15 @@ namespace Hestia.UI.ViewModel
                         return;
                     }
 
-                    double pressureFeedback = string.IsNullOrEmpty(ThrottleValvePressureSetPoint) ? 0 : ToSetPoint(ThrottleValvePressureSetPoint);
-                    double positionFeedback = string.IsNullOrEmpty(ThrottleValvePositionSetPoint) ? 0 : ToSetPoint(ThrottleValvePositionSetPoint);
+                    double pressureSetPoint = string.IsNullOrEmpty(ThrottleValvePressureSetPoint) ? 0 : ToSetPoint(ThrottleValvePressureSetPoint);
+                    double positionSetPoint = string.IsNullOrEmpty(ThrottleValvePositionSetPoint) ? 0 : ToSetPoint(ThrottleValvePositionSetPoint);
                     if (towardMode == PressureCtrlMode.PRESSURE_MODE)
                     {
                         // In pressure mode the pressure setpoint must be within 0 to 756000
                         // inclusive. In position mode the position must be within 0 to 100
                         // inclusive.
-                        if (string.IsNullOrEmpty(ThrottleValvePressureSetPoint) || double.IsNaN(pressureFeedback) ||
-                            pressureFeedback < 0 || pressureFeedback > 756000)
+                        if (string.IsNullOrEmpty(ThrottleValvePressureSetPoint) || double.IsNaN(pressureSetPoint) ||
+                            pressureSetPoint < 0 || pressureSetPoint > 756000)
                         {
                             MessageBox.Show(string.Format(Resources.OverviewViewModel_DoGasFlow_Pressure0IsNotValidShouldBeIn0And756000,ThrottleValvePressureSetPoint));
                             return;
@@ -1102,8 +1102,8 @@ namespace Hestia.UI.ViewModel
                     }
                     else if (towardMode == PressureCtrlMode.POSITION_MODE)
                     {
-                        if (string.IsNullOrEmpty(ThrottleValvePositionSetPoint) || double.IsNaN(positionFeedback) ||
-                            positionFeedback < 0 || positionFeedback > 100)
+                        if (string.IsNullOrEmpty(ThrottleValvePositionSetPoint) || double.IsNaN(positionSetPoint) ||
+                            positionSetPoint < 0 || positionSetPoint > 100)
                         {
                             MessageBox.Show(string.Format(Resources.OverviewViewModel_DoGasFlow_Position0IsNotValidShouldBeIn0And100, ThrottleValvePositionSetPoint));
                             return;
