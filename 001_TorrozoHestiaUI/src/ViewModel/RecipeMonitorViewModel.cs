@@ -49,21 +49,21 @@ namespace Torrozo.Hestia.UI.ViewModel
             var keys = new List<string>();
             // Dispatcher.Invoke is synchronous, so keys is filled and the columns match before
             // PollData runs.
-            Application.Current.Dispatcher.Invoke((() =>
+            Application.Current.Dispatcher.Invoke(() =>
             {
                 var dict = GetDataElements(_culture);
                 keys = dict.Keys.ToList();
                 ProcessChartData.UpdateColumns(dict);
-            }));
+            });
 
 
             // The remote poll runs outside the dispatcher so the UI thread is not held during the
             // call.
             var result = UiApplication.Instance.WCF.Query.PollData(keys);
-            Application.Current.Dispatcher.Invoke((() =>
+            Application.Current.Dispatcher.Invoke(() =>
             {
                 ProcessChartData.AppendData(result);
-            }));
+            });
         }
     }
 }
