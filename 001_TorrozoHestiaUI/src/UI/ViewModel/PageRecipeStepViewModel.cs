@@ -91,11 +91,11 @@ namespace UI.ViewModel
         private void AddValue(object obj)
         {
             if (obj == null) return;
-            string[] parameters = (obj.ToString()).Split(new[] {','});
+            string[] parameters = obj.ToString().Split(new[] {','});
 
             // Split always returns at least one element, so only an empty first field actually
             // stops the call. A non-numeric field makes Convert.ToInt32 throw.
-            if (parameters.Length == 0 || (string.IsNullOrEmpty(parameters[0])))
+            if (parameters.Length == 0 || string.IsNullOrEmpty(parameters[0]))
                 return;
             AddValue(Convert.ToInt32(parameters[0]),
                 Convert.ToString(_pageModel.RecipeTreeViewItems[Convert.ToInt32(parameters[0])].Value));
@@ -112,7 +112,7 @@ namespace UI.ViewModel
         private void DeleteValue(object obj)
         {
             if (obj == null) return;
-            string[] parameters = (obj.ToString()).Split(new[] {','});
+            string[] parameters = obj.ToString().Split(new[] {','});
 
             if (parameters.Length == 0 || string.IsNullOrEmpty(parameters[0]))
                 return;
