@@ -371,8 +371,8 @@ namespace Torrozo.Hestia.UI.ViewModel
             // Reloading on every open keeps the list, and the content later uploaded, in line with
             // the controller's current magazine configuration.
             _xmlFileMagazine.Init(magazineXml);
-            List<MagazineType> magazineType = _xmlFileMagazine.GetAllMagazineType();
-            foreach (MagazineType type in magazineType)
+            List<MagazineType> magazineTypes = _xmlFileMagazine.GetAllMagazineType();
+            foreach (MagazineType type in magazineTypes)
             {
                 XmlElement child = xmlDoc.CreateElement("File");
                 child.SetAttribute("Name", type.Name);
@@ -380,7 +380,7 @@ namespace Torrozo.Hestia.UI.ViewModel
             }
 
             ObservableCollection<MagazineNodeItem> recipeTree = new ObservableCollection<MagazineNodeItem>();
-            foreach (var type in magazineType)
+            foreach (var type in magazineTypes)
             {
                 recipeTree.Add(_xmlFileMagazine.GetRecipe(type.Id));                
             }
