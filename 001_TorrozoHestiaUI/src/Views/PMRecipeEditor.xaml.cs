@@ -147,8 +147,8 @@ namespace Torrozo.Hestia.UI.Views
                 // The name is set before loading, so the header shows the new recipe even if
                 // loading throws.
                 _viewModel.CurrentRecipeName = selectedNode.FileName;
-                string context = _viewModel.LoadRecipe(selectedNode.FileName);
-                tableRecipeGrid.ControlViewModel.LoadRecipe(_viewModel.RecipeFormat, context, -1);
+                string content = _viewModel.LoadRecipe(selectedNode.FileName);
+                tableRecipeGrid.ControlViewModel.LoadRecipe(_viewModel.RecipeFormat, content, -1);
             }
             catch (Exception ex)
             {
