@@ -226,10 +226,10 @@ namespace Torrozo.UI.Charting.ViewModel
                 if (string.IsNullOrEmpty(ProcessIn))
                     continue;
 
-                string recipename;
+                string reason;
                 List<string> dbDataNames;
                 Dictionary<string, Tuple<string, List<string>>> dbVirtualDeviceTable;
-                ReadDbDataNameList(begintime, ProcessIn, out recipename, out dbDataNames, out dbVirtualDeviceTable);
+                ReadDbDataNameList(begintime, ProcessIn, out reason, out dbDataNames, out dbVirtualDeviceTable);
                 if ((dbDataNames == null) || (dbDataNames.Count == 0))
                 {
                     MessageBox.Show(string.Format("{0}在{1}没有数据记录，请重新选择数据源！", ProcessIn, begintime.ToString("yyyy/MM/dd")), 
@@ -300,10 +300,10 @@ namespace Torrozo.UI.Charting.ViewModel
             if (string.IsNullOrEmpty(chamber))
                 return;
 
-            string recipename;
+            string reason;
             List<string> dbDataNames;
             Dictionary<string, Tuple<string, List<string>>> dbVirtualDeviceTable;
-            ReadDbDataNameList(dt_bt, chamber, out recipename, out dbDataNames, out dbVirtualDeviceTable);
+            ReadDbDataNameList(dt_bt, chamber, out reason, out dbDataNames, out dbVirtualDeviceTable);
             if ((dbDataNames == null) || (dbDataNames.Count == 0))
             {
                 MessageBox.Show(string.Format("{0}在{1}没有数据记录，请重新选择数据源！", chamber, dt_bt.ToString("yyyy/MM/dd")), 
