@@ -152,10 +152,10 @@ namespace Torrozo.UI.Charting.ViewModel
                     RecipeSearch_SelectedSusceptorDesc = "";
                     RecipeSearch_SelectedUserDefinedId = "";
                 }
-                string RecipeName = RecipeSearch_SelectedRecipeName;
-                string SusceptorDesc = RecipeSearch_SelectedSusceptorDesc;
-                string UserDefinedId = RecipeSearch_SelectedUserDefinedId;
-                List<SusceptorDataModel> queryres = GetSusceptorList(bt, et, chamber, RecipeName, SusceptorDesc, UserDefinedId);
+                string recipeName = RecipeSearch_SelectedRecipeName;
+                string susceptorDesc = RecipeSearch_SelectedSusceptorDesc;
+                string userDefinedId = RecipeSearch_SelectedUserDefinedId;
+                List<SusceptorDataModel> queryres = GetSusceptorList(bt, et, chamber, recipeName, susceptorDesc, userDefinedId);
 
 
                 this._view.Dispatcher.Invoke(new Action<List<SusceptorDataModel>>((o) =>
@@ -208,9 +208,8 @@ namespace Torrozo.UI.Charting.ViewModel
             // time cannot be parsed or when it has no chamber.
             foreach (SusceptorDataModel item in this._view.dataGrid_SusceptorList.SelectedItems)
             {
-                string SusceptorId = item.SusceptorId;
-                string RecipeRunGuid = item.RecipeRunGuid;
-                string ProcessIn = item.ProcessIn;
+                string recipeRunGuid = item.RecipeRunGuid;
+                string processIn = item.ProcessIn;
                 // Weekday names are removed from the displayed time string so that
                 // DateTime.TryParse can read it.
                 string bt = item.ProcessBeginTime.Replace("星期一", "").Replace("星期二", "").Replace("星期三", "").Replace("星期四", "").Replace("星期五", "").Replace("星期六", "").Replace("星期日", "");
@@ -223,24 +222,24 @@ namespace Torrozo.UI.Charting.ViewModel
                 if (!DateTime.TryParse(et, out endtime))
                     endtime = begintime + new TimeSpan(12, 0, 0);
 
-                if (string.IsNullOrEmpty(ProcessIn))
+                if (string.IsNullOrEmpty(processIn))
                     continue;
 
                 string reason;
                 List<string> dbDataNames;
                 Dictionary<string, Tuple<string, List<string>>> dbVirtualDeviceTable;
-                ReadDbDataNameList(begintime, ProcessIn, out reason, out dbDataNames, out dbVirtualDeviceTable);
+                ReadDbDataNameList(begintime, processIn, out reason, out dbDataNames, out dbVirtualDeviceTable);
                 if ((dbDataNames == null) || (dbDataNames.Count == 0))
                 {
-                    MessageBox.Show(string.Format("{0}在{1}没有数据记录，请重新选择数据源！", ProcessIn, begintime.ToString("yyyy/MM/dd")), 
+                    MessageBox.Show(string.Format("{0}在{1}没有数据记录，请重新选择数据源！", processIn, begintime.ToString("yyyy/MM/dd")), 
                         "数据源选择警告", MessageBoxButton.OK, MessageBoxImage.Exclamation);
                     continue;
                 }
 
                 PostgreSqlDataSource dataSource = new PostgreSqlDataSource();
-                dataSource.RecipeSteps = GetRecipeStepInfo(RecipeRunGuid);
+                dataSource.RecipeSteps = GetRecipeStepInfo(recipeRunGuid);
                 dataSource.BeginTime = begintime;
-                dataSource.ChamberName = ProcessIn;
+                dataSource.ChamberName = processIn;
                 dataSource.Datas = new Dictionary<string, DataItem>();
                 foreach (string dataname in dbDataNames)
                 {
@@ -259,9 +258,9 @@ namespace Torrozo.UI.Charting.ViewModel
                 dataSource.Description = item.Description;
                 dataSource.EndTime = endtime;
 
-                // ProcessIn is used as a key into the chamber list. The indexer throws when the
+                // processIn is used as a key into the chamber list. The indexer throws when the
                 // key is not in that list.
-                string chambername = CONTEXT.GetChamberList()[ProcessIn];
+                string chambername = CONTEXT.GetChamberList()[processIn];
                 string name = item.RecipeName;
                 // Removes a leading block of 14 digits and the underscore after it, so
                 // "20240101120000_RecipeA" gives the title "RecipeA".
