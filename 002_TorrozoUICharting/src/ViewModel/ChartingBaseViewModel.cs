@@ -334,7 +334,7 @@ namespace Torrozo.UI.Charting.ViewModel
                     {
                         DataRow dr = ds.Tables[0].Rows[i];
 
-                        string SusceptorStatus = dr["SusceptorStatus"].ToString();
+                        string susceptorStatus = dr["SusceptorStatus"].ToString();
                         
                         returnDatas.Add(new SusceptorDataModel
                         {
@@ -346,7 +346,7 @@ namespace Torrozo.UI.Charting.ViewModel
                             RecipeName = dr["RecipeName"].ToString(),
                             SusceptorId = dr["SusceptorId"].ToString(),
                             UserDefinedId = dr["UserDefinedId"].ToString(),
-                            SusceptorStatus = SusceptorStatus,
+                            SusceptorStatus = susceptorStatus,
                             WaferOnSusceptor = dr["WafersOnSusceptor"].ToString(),
                         });
                     }
