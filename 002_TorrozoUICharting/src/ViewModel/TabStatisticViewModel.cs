@@ -67,16 +67,16 @@ namespace Torrozo.UI.Charting.ViewModel
             _timer.Stop();
         }
 
-        DateTime _timer1 = DateTime.MinValue, _timer2 = DateTime.MaxValue;
+        DateTime _lastTime1 = DateTime.MinValue, _lastTime2 = DateTime.MaxValue;
         void _timer_Tick(object sender, EventArgs e)
         {
             try
             {
                 if (PlotViewModel.PlotView.toggleVerticalLine.IsChecked.HasValue && PlotViewModel.PlotView.toggleVerticalLine.IsChecked.Value)
-                    if (_timer1 != CommonViewModel.Instance.Time1 || _timer2 != CommonViewModel.Instance.Time2)
+                    if (_lastTime1 != CommonViewModel.Instance.Time1 || _lastTime2 != CommonViewModel.Instance.Time2)
                     {
-                        _timer1 = CommonViewModel.Instance.Time1;
-                        _timer2 = CommonViewModel.Instance.Time2;
+                        _lastTime1 = CommonViewModel.Instance.Time1;
+                        _lastTime2 = CommonViewModel.Instance.Time2;
                         DoDataStatistic();
                     }
             }
@@ -144,7 +144,7 @@ namespace Torrozo.UI.Charting.ViewModel
             StatisticDataEndTime = DateTime.MinValue.ToString("yyyy/MM/dd HH:mm:ss");
             StatisticDataTimeSpan = "00:00:00";
 
-            var comviewbind = CommonViewModel.Instance;
+            var commonViewModel = CommonViewModel.Instance;
             //取时间范围
             DateTime beginTime = PlotViewModel.PlotView.vertical_Line1.X1 == null ? DateTime.Now : (DateTime)PlotViewModel.PlotView.vertical_Line1.X1;
             DateTime endTime = PlotViewModel.PlotView.vertical_Line2.X1 == null ? DateTime.Now : (DateTime)PlotViewModel.PlotView.vertical_Line2.X1;
@@ -155,7 +155,7 @@ namespace Torrozo.UI.Charting.ViewModel
                 endTime = tmp;
             }
 
-            foreach (MyLineSeries rs in comviewbind.RenderableSeries)
+            foreach (MyLineSeries rs in commonViewModel.RenderableSeries)
             {
                 if (rs == null || !rs.IsVisible)
                     continue;
