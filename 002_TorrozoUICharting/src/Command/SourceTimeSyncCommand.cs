@@ -100,14 +100,13 @@ namespace Torrozo.UI.Charting.Command
                     var syncSource = lstRecipeDataSource[0];
                     for (int i = 1; i < lstRecipeDataSource.Count; i++)
                     {
-                        var t = lstRecipeDataSource[i];
+                        var source = lstRecipeDataSource[i];
                         // Example: the reference step starts at 10:05 and this run's at 10:02, so
                         // the shift is +3 min and the run moves right.
-                        var tminus = (syncSource.SyncPoint.StepTime - t.SyncPoint.StepTime);
-                        t.TimeMove = tminus;
+                        source.TimeMove = syncSource.SyncPoint.StepTime - source.SyncPoint.StepTime;
                         foreach (View.MyLineSeries serie in viewmodel.RenderableSeries)
                         {
-                            if (serie.DataSource == t)
+                            if (serie.DataSource == source)
                             {
                                 // No null check here, unlike the reset branch, so a series of
                                 // another type throws and goes to the catch.
@@ -116,7 +115,7 @@ namespace Torrozo.UI.Charting.Command
                                 List<float> yList = new List<float>();
                                 for (int jj = 0; jj < serie.Points.TimeStamp.Count; jj++)
                                 {
-                                    xList.Add(serie.Points.TimeStamp[jj] + t.TimeMove);
+                                    xList.Add(serie.Points.TimeStamp[jj] + source.TimeMove);
                                     yList.Add((float)(serie.Points.RawData[jj] * serie.Factor + serie.Offset));
                                 }
                                 if (xList.Count > 0)
