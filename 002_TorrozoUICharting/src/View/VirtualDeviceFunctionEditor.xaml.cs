@@ -69,7 +69,6 @@ return value;";
                         this.Dispatcher.Invoke(new Action(() => { textBox.Text = "正在读取..."; }));
                         string sql = string.Format("SELECT \"DeviceName\", \"LastModifyDate\", \"FunctionBlock\" FROM \"VirtualDevice\" where \"ChamberID\"='{0}' and \"DeviceName\"='{1}'", EscapeSql(CommonViewModel.Instance.CurrentSelectedDataSource.ChamberName), EscapeSql(_varName));
                         DataSet ds = ChartingBaseViewModel.ExecuteDataset(sql);
-                        var varName = ds.Tables[0].Rows[0]["DeviceName"].ToString();
                         var lastTime = ds.Tables[0].Rows[0]["LastModifyDate"].ToString();
                         var funcCode = ds.Tables[0].Rows[0]["FunctionBlock"].ToString();
 
@@ -153,10 +152,10 @@ return value;";
                 }
                 else
                 {
-                    string tmpVarName = "PM.VirtualDevice." + this._varName;
+                    string oldVarName = "PM.VirtualDevice." + this._varName;
                     // Entries under the old name are removed before adding under the new name, so
                     // a rename leaves no stale key.
-                    if (dataSource.Datas.ContainsKey(tmpVarName)) dataSource.Datas.Remove(tmpVarName);
+                    if (dataSource.Datas.ContainsKey(oldVarName)) dataSource.Datas.Remove(oldVarName);
                     dataSource.Datas.Add(varName, new DataItem { DataName = varName, RawData = new List<float>(), TimeStamp = new List<DateTime>() });
                     if (dataSource is PostgreSqlDataSource)
                     {
@@ -167,7 +166,7 @@ return value;";
                             refs.Add(m.ToString());
                         }
                         var pgDataSource = (dataSource as PostgreSqlDataSource);
-                        if (pgDataSource.VirtualDeviceTable.ContainsKey(tmpVarName)) pgDataSource.VirtualDeviceTable.Remove(tmpVarName);
+                        if (pgDataSource.VirtualDeviceTable.ContainsKey(oldVarName)) pgDataSource.VirtualDeviceTable.Remove(oldVarName);
                         pgDataSource.VirtualDeviceTable.Add(varName, new Tuple<string, List<string>>(varExp, refs));
                     }
                 }
