@@ -74,12 +74,12 @@ namespace Torrozo.UI.Charting.View
                 XmlDocument dom = new XmlDocument();
                 dom.Load(Environment.GetEnvironmentVariable("APPDATA") + "\\DataAnalysis\\ChartingPresetSetting.xml");
 
-                foreach (XmlElement newNode in dom.SelectNodes("/Torrozo/DataPreset/Data"))
+                foreach (XmlElement dataNode in dom.SelectNodes("/Torrozo/DataPreset/Data"))
                 {
                     // A missing Name shows as empty; a missing CreateTime shows the current time,
                     // which is not written back to the file.
-                    string name = newNode.HasAttribute("Name") ? newNode.Attributes["Name"].Value : "";
-                    string createtime = newNode.HasAttribute("CreateTime") ? newNode.Attributes["CreateTime"].Value : "";
+                    string name = dataNode.HasAttribute("Name") ? dataNode.Attributes["Name"].Value : "";
+                    string createtime = dataNode.HasAttribute("CreateTime") ? dataNode.Attributes["CreateTime"].Value : "";
                     if (string.IsNullOrEmpty(createtime))
                         createtime = DateTime.Now.ToString();
                     DataSets.Add(new PresetDataItem { Name = name ,CreateTime= createtime});
@@ -125,14 +125,14 @@ namespace Torrozo.UI.Charting.View
                 dom.Load(Environment.GetEnvironmentVariable("APPDATA") + "\\DataAnalysis\\ChartingPresetSetting.xml");
                 // Each Item's inner text is the series name. Absent attributes default to black,
                 // factor 1, offset 0 and width 1.
-                foreach (XmlElement newNode in dom.SelectNodes(string.Format("/Torrozo/DataPreset/Data[@Name={0}]/Item", XPathLiteral(dataSetName))))
+                foreach (XmlElement itemNode in dom.SelectNodes(string.Format("/Torrozo/DataPreset/Data[@Name={0}]/Item", XPathLiteral(dataSetName))))
                 {
-                    string displayName = newNode.HasAttribute("DisplayName") ? newNode.Attributes["DisplayName"].Value : "";
-                    string name = newNode.InnerText;
-                    string lineColor = newNode.HasAttribute("LineColor") ? newNode.Attributes["LineColor"].Value : "#FF000000";
-                    string factor = newNode.HasAttribute("Factor") ? newNode.Attributes["Factor"].Value : "1.0";
-                    string offset = newNode.HasAttribute("Offset") ? newNode.Attributes["Offset"].Value : "0.0";
-                    string lineWidth = newNode.HasAttribute("LineWidth") ? newNode.Attributes["LineWidth"].Value : "1";
+                    string displayName = itemNode.HasAttribute("DisplayName") ? itemNode.Attributes["DisplayName"].Value : "";
+                    string name = itemNode.InnerText;
+                    string lineColor = itemNode.HasAttribute("LineColor") ? itemNode.Attributes["LineColor"].Value : "#FF000000";
+                    string factor = itemNode.HasAttribute("Factor") ? itemNode.Attributes["Factor"].Value : "1.0";
+                    string offset = itemNode.HasAttribute("Offset") ? itemNode.Attributes["Offset"].Value : "0.0";
+                    string lineWidth = itemNode.HasAttribute("LineWidth") ? itemNode.Attributes["LineWidth"].Value : "1";
 
                     var vm = CommonViewModel.Instance;
                     var dataSource = vm.CurrentSelectedDataSource;
