@@ -26,7 +26,7 @@ namespace Torrozo.UI.Charting.View
         #region 虚拟填充本地字段
 
         private string _displayName;
-        private string _serialDisplayName;
+        private string _seriesDisplayName;
 
         private static List<Color> _presetColors;
         /// <summary>
@@ -237,11 +237,11 @@ namespace Torrozo.UI.Charting.View
         {
             get
             {
-                return _serialDisplayName;
+                return _seriesDisplayName;
             }
             set
             {
-                _serialDisplayName = ConvertWaferDisplayName(value);
+                _seriesDisplayName = ConvertWaferDisplayName(value);
                 
                 InvokePropertyChanged("SeriesDisplayName");
             }
@@ -317,7 +317,7 @@ namespace Torrozo.UI.Charting.View
                 blue = (byte)_colorRamdom.Next(255);
             } while (red + green + blue < 255);
 
-            return Color.FromArgb((byte)255, red, green, blue);
+            return Color.FromArgb(255, red, green, blue);
         }
 
 
