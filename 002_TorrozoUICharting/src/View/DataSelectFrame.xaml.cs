@@ -186,11 +186,11 @@ namespace Torrozo.UI.Charting.View
                 if (attr != null && (attr.Value == "VirtualDevice"))
                 {
                     item.ContextMenu = new ContextMenu();
-                    MenuItem contextMenu = new MenuItem { Header = "PM.VirtualDevice" };
-                    contextMenu.Background = Brushes.Gray;
-                    contextMenu.Foreground = Brushes.White;
-                    contextMenu.IsEnabled = false;
-                    item.ContextMenu.Items.Add(contextMenu);
+                    MenuItem headerItem = new MenuItem { Header = "PM.VirtualDevice" };
+                    headerItem.Background = Brushes.Gray;
+                    headerItem.Foreground = Brushes.White;
+                    headerItem.IsEnabled = false;
+                    item.ContextMenu.Items.Add(headerItem);
 
                     MenuItem mi = new MenuItem { Header = "增加自定义变量" };
                     mi.Click += new RoutedEventHandler(add_Virtual_Device_Click);
@@ -208,11 +208,11 @@ namespace Torrozo.UI.Charting.View
                 if (varName == "PM.VirtualDevice")
                 {
                     item.ContextMenu = new ContextMenu();
-                    MenuItem contextMenu = new MenuItem { Header = varName };
-                    contextMenu.Background = Brushes.Gray;
-                    contextMenu.Foreground = Brushes.White;
-                    contextMenu.IsEnabled = false;
-                    item.ContextMenu.Items.Add(contextMenu);
+                    MenuItem headerItem = new MenuItem { Header = varName };
+                    headerItem.Background = Brushes.Gray;
+                    headerItem.Foreground = Brushes.White;
+                    headerItem.IsEnabled = false;
+                    item.ContextMenu.Items.Add(headerItem);
 
                     MenuItem mi = new MenuItem { Header = "增加自定义变量" };
                     mi.Click += new RoutedEventHandler(add_Virtual_Device_Click);
@@ -227,11 +227,11 @@ namespace Torrozo.UI.Charting.View
 
                     item.ContextMenu = new ContextMenu();
 
-                    MenuItem contextMenu = new MenuItem { Header = varName };
-                    contextMenu.Background = Brushes.Gray;
-                    contextMenu.Foreground = Brushes.White;
-                    contextMenu.IsEnabled = false;
-                    item.ContextMenu.Items.Add(contextMenu);
+                    MenuItem headerItem = new MenuItem { Header = varName };
+                    headerItem.Background = Brushes.Gray;
+                    headerItem.Foreground = Brushes.White;
+                    headerItem.IsEnabled = false;
+                    item.ContextMenu.Items.Add(headerItem);
 
                     MenuItem mi = new MenuItem { Header = "添加到绘图区" };
                     mi.Click += new RoutedEventHandler(mi_Click);
