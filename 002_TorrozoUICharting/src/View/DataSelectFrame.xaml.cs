@@ -412,11 +412,11 @@ namespace Torrozo.UI.Charting.View
                         int index;
                         if (int.TryParse(ss[ss.Length - 1], out index))
                         {
-                            string[] ss2 = CommonViewModel.Instance.WaferDisplayIndex.Split(',');
-                            if (index >= 1 && index <= ss2.Length)
+                            string[] displayIndexes = CommonViewModel.Instance.WaferDisplayIndex.Split(',');
+                            if (index >= 1 && index <= displayIndexes.Length)
                             {
                                 int indexMap;
-                                if (int.TryParse(ss2[index - 1], out indexMap))
+                                if (int.TryParse(displayIndexes[index - 1], out indexMap))
                                 {
                                     convertVar = ss[0] + "_";
                                     for (int i = 1; i < ss.Length - 1; i++)
