@@ -14,14 +14,14 @@ namespace Torrozo.UI.Charting.View
         {
             InitializeComponent();
 
-            this.Loaded += new RoutedEventHandler(DbServerDataConfig_Loaded);
+            this.Loaded += new RoutedEventHandler(DataSourceSelection_Loaded);
         }
 
         /// <summary>
         /// The view model is created only after the window has loaded, and it receives the window
         /// itself.
         /// </summary>
-        void DbServerDataConfig_Loaded(object sender, RoutedEventArgs e)
+        void DataSourceSelection_Loaded(object sender, RoutedEventArgs e)
         {
             this.DataContext = new DataSourceSelectionViewModel(this);
         }
