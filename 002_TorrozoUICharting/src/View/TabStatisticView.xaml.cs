@@ -25,8 +25,7 @@ namespace Torrozo.UI.Charting.View
         /// </summary>
         void TabStatisticView_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            var b = (bool)e.NewValue;
-            if (b)
+            if ((bool)e.NewValue)
                 _viewModel.Start();
             else
                 _viewModel.Stop();
