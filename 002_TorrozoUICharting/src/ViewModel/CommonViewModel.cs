@@ -698,9 +698,9 @@ namespace Torrozo.UI.Charting.ViewModel
                                         {
                                             //只变化不偏移
                                             List<float> newRawdata = new List<float>();
-                                            foreach (var data1 in tuple.Item2.RawData)
+                                            foreach (var rawValue in tuple.Item2.RawData)
                                             {
-                                                newRawdata.Add(data1 * factor + offset);
+                                                newRawdata.Add(rawValue * factor + offset);
                                             }
                                             dataseries.Append(tuple.Item2.TimeStamp, newRawdata);
                                         }
@@ -713,9 +713,9 @@ namespace Torrozo.UI.Charting.ViewModel
                                             {
                                                 offsettedTimeStamp.Add(timeStamp + timeMove);
                                             }
-                                            foreach (var data1 in tuple.Item2.RawData)
+                                            foreach (var rawValue in tuple.Item2.RawData)
                                             {
-                                                newRawdata.Add(data1 * factor + offset);
+                                                newRawdata.Add(rawValue * factor + offset);
                                             }
                                             dataseries.Append(offsettedTimeStamp, newRawdata);
                                         }
