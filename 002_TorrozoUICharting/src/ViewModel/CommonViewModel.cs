@@ -303,7 +303,7 @@ namespace Torrozo.UI.Charting.ViewModel
             List<MyLineSeries> lst = new List<MyLineSeries>();
             for (int i = 0; i < RenderableSeries.Count; i++)
             {
-                if ((RenderableSeries[i] as MyLineSeries) is MyLineSeries)
+                if (RenderableSeries[i] is MyLineSeries)
                 {
                     lst.Add(RenderableSeries[i] as MyLineSeries);
                 }
