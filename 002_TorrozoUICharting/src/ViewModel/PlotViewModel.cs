@@ -184,7 +184,7 @@ namespace Torrozo.UI.Charting.ViewModel
                     if (rs.IsVisible && rs.DataSource == CommonViewModel.DataSourceList[i])
                     {
                         bExist = true;
-                        break; ;
+                        break;
                     }
                 }
                 if (!bExist)
