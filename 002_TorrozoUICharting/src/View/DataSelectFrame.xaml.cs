@@ -186,11 +186,11 @@ namespace Torrozo.UI.Charting.View
                 if (attr != null && (attr.Value == "VirtualDevice"))
                 {
                     item.ContextMenu = new ContextMenu();
-                    MenuItem contextMenu = new MenuItem { Header = "PM.VirtualDevice" };
-                    contextMenu.Background = Brushes.Gray;
-                    contextMenu.Foreground = Brushes.White;
-                    contextMenu.IsEnabled = false;
-                    item.ContextMenu.Items.Add(contextMenu);
+                    MenuItem headerItem = new MenuItem { Header = "PM.VirtualDevice" };
+                    headerItem.Background = Brushes.Gray;
+                    headerItem.Foreground = Brushes.White;
+                    headerItem.IsEnabled = false;
+                    item.ContextMenu.Items.Add(headerItem);
 
                     MenuItem mi = new MenuItem { Header = "增加自定义变量" };
                     mi.Click += new RoutedEventHandler(add_Virtual_Device_Click);
@@ -208,11 +208,11 @@ namespace Torrozo.UI.Charting.View
                 if (varName == "PM.VirtualDevice")
                 {
                     item.ContextMenu = new ContextMenu();
-                    MenuItem contextMenu = new MenuItem { Header = varName };
-                    contextMenu.Background = Brushes.Gray;
-                    contextMenu.Foreground = Brushes.White;
-                    contextMenu.IsEnabled = false;
-                    item.ContextMenu.Items.Add(contextMenu);
+                    MenuItem headerItem = new MenuItem { Header = varName };
+                    headerItem.Background = Brushes.Gray;
+                    headerItem.Foreground = Brushes.White;
+                    headerItem.IsEnabled = false;
+                    item.ContextMenu.Items.Add(headerItem);
 
                     MenuItem mi = new MenuItem { Header = "增加自定义变量" };
                     mi.Click += new RoutedEventHandler(add_Virtual_Device_Click);
@@ -227,11 +227,11 @@ namespace Torrozo.UI.Charting.View
 
                     item.ContextMenu = new ContextMenu();
 
-                    MenuItem contextMenu = new MenuItem { Header = varName };
-                    contextMenu.Background = Brushes.Gray;
-                    contextMenu.Foreground = Brushes.White;
-                    contextMenu.IsEnabled = false;
-                    item.ContextMenu.Items.Add(contextMenu);
+                    MenuItem headerItem = new MenuItem { Header = varName };
+                    headerItem.Background = Brushes.Gray;
+                    headerItem.Foreground = Brushes.White;
+                    headerItem.IsEnabled = false;
+                    item.ContextMenu.Items.Add(headerItem);
 
                     MenuItem mi = new MenuItem { Header = "添加到绘图区" };
                     mi.Click += new RoutedEventHandler(mi_Click);
@@ -412,11 +412,11 @@ namespace Torrozo.UI.Charting.View
                         int index;
                         if (int.TryParse(ss[ss.Length - 1], out index))
                         {
-                            string[] ss2 = CommonViewModel.Instance.WaferDisplayIndex.Split(',');
-                            if (index >= 1 && index <= ss2.Length)
+                            string[] displayIndexes = CommonViewModel.Instance.WaferDisplayIndex.Split(',');
+                            if (index >= 1 && index <= displayIndexes.Length)
                             {
                                 int indexMap;
-                                if (int.TryParse(ss2[index - 1], out indexMap))
+                                if (int.TryParse(displayIndexes[index - 1], out indexMap))
                                 {
                                     convertVar = ss[0] + "_";
                                     for (int i = 1; i < ss.Length - 1; i++)
