@@ -261,12 +261,9 @@ namespace Torrozo.UI.Charting.ViewModel
                 // processIn is used as a key into the chamber list. The indexer throws when the
                 // key is not in that list.
                 string chambername = CONTEXT.GetChamberList()[processIn];
-                string name = item.RecipeName;
-                // Removes a leading block of 14 digits and the underscore after it, so
+                // The short name drops a leading block of 14 digits and an underscore, so
                 // "20240101120000_RecipeA" gives the title "RecipeA".
-                if (Regex.Match(name, @"^\d\d\d\d\d\d\d\d\d\d\d\d\d\d_").Success && (name.Length > 15))
-                    name = name.Substring(15);
-                dataSource.Title = string.Format("{0} {1}", chambername, name);
+                dataSource.Title = string.Format("{0} {1}", chambername, item.RecipeShortName);
 
                 dataSource.TimeMove = new TimeSpan(0);
                 // First() throws when the recipe step list is empty.
